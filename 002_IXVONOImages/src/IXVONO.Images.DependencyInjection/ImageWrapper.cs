@@ -1,0 +1,8 @@
+namespace IXVONO.Images.DependencyInjection
+{
+    public enum ImageWrapper
+    {
+        ImageSharp,
+        ImageMagick
+    }
+}

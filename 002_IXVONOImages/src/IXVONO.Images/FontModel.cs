@@ -1,0 +1,9 @@
+namespace IXVONO.Images
+{
+    public enum FontStyles
+    {
+        Regular,
+        Bold,
+        Italic
+    }
+}

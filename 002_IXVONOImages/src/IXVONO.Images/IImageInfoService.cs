@@ -1,0 +1,7 @@
+namespace IXVONO.Images
+{
+    public interface IImageInfoService
+    {
+        ImageInfoModel GetImageInfo(string filename);
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXVONO.Images
+{
+    public enum ImageColorSpace
+    {
+        Rgb,
+        Cmy
+    }
+}

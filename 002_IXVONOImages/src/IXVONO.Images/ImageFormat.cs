@@ -1,0 +1,9 @@
+namespace IXVONO.Images
+{
+    public enum ImageFormat
+    {
+        Jpeg,
+        Png,
+        Heic
+    }
+}

@@ -1,0 +1,6 @@
+namespace MudBlazor;
+
+public static class PopoverHolderOperationMudEnumExtensions
+{
+    public static string ToDescriptionString(this PopoverHolderOperation mudEnum) => mudEnum.ToString().ToLower();
+}

@@ -1,0 +1,6 @@
+namespace MudBlazor;
+
+public static class TaskOptionMudEnumExtensions
+{
+    public static string ToDescriptionString(this TaskOption mudEnum) => mudEnum.ToString().ToLower();
+}

@@ -1,0 +1,80 @@
+using HotFolderPrint.Application;
+using HotFolderPrint.Application.Printers;
+using HotFolderPrint.Application.Printers.UseCases.PrinterStatusChanged;
+using HotFolderPrint.Application.Printers.UseCases.UpdatePrinterSettings;
+using LitePrint;
+using MediatR;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace HotFolderPrint.Adapters.LitePrint.Printers;
+
+internal sealed class LitePrintPrintersEventHostedService : IHostedService
+{
+    private readonly ILitePrintService _litePrint;
+    private readonly IServiceProvider _services;
+
+    public LitePrintPrintersEventHostedService(ILitePrintService litePrint, IServiceProvider services)
+    {
+        _litePrint = litePrint;
+        _services = services;
+    }
+
+    public Task StartAsync(CancellationToken cancellationToken)
+    {
+        _litePrint.PrinterEvent += _litePrint_PrinterEvent;
+        return Task.CompletedTask;
+    }
+
+    private async void _litePrint_PrinterEvent(global::LitePrint.Models.PrinterEventArgs printerEventArgs)
+    {
+        using var scope = _services.CreateScope();
+        var cache = scope.ServiceProvider.GetRequiredService<IListCache<Printer>>();
+        var mediator = scope.ServiceProvider.GetRequiredService<IMediator>();
+        var comparer = scope.ServiceProvider.GetRequiredService<IEqualityComparer<List<Printer>>>();
+        var printers = printerEventArgs.PrinterInfoModels
+                                       .Select(PrinterMapper.Map)
+                                       .ToList();
+
+        var printersList = cache
+                                .Get()
+                                .ToList();
+        var lastCache = cache
+                                .Get();
+
+        cache.Set(printers);
+
+        var newlyDiscoveredPrinters = printers.Except(lastCache).ToList();
+        foreach (var printer in newlyDiscoveredPrinters)
+        {
+            await mediator.Publish(new PrinterAddedEvent(printer));
+        }
+
+        if (!comparer.Equals(lastCache, printers))
+        {
+            await mediator.Publish(new PrinterListChangedEvent(printers));
+        }
+
+        //update printer settings when the paper type changed
+        foreach (var printer in printers)
+        {
+            var printerDirectory = printersList
+                                    .FirstOrDefault(x => x.SerialNumber == printer.SerialNumber);
+
+            if (printerDirectory != null && printer.PaperTypeValue != printerDirectory.PaperTypeValue)
+            {
+                await mediator.Send(new UpdatePrinterSettingsCommand());
+                return;
+            }
+        }
+    }
+
+    public Task StopAsync(CancellationToken cancellationToken)
+    {
+        _litePrint.PrinterEvent -= _litePrint_PrinterEvent;
+        return Task.CompletedTask;
+    }
+}

@@ -1,0 +1,45 @@
+using HotFolderPrint.Application.Common;
+using HotFolderPrint.Application.PartialMattes;
+
+namespace HotFolderPrint.Adapters.Sqlite.PartialMattes;
+
+internal static class PartialMatteMapper
+{
+	public static PartialMatte Map(PartialMatteEntity entity)
+	{
+		if (!Enum.TryParse(entity.Orientation, out ImageOrientation orientation))
+		{
+			throw new ArgumentOutOfRangeException($"Orientation: '{entity.Orientation}' is not supported");
+		}
+
+		return new PartialMatte(
+			entity.Name,
+			entity.Size,
+			orientation,
+			entity.FilePath);
+	}
+
+	public static List<PartialMatteGroup> Map(List<PartialMatteEntity> entities)
+	{
+		return entities
+			.GroupBy(border => new { border.Name, border.Size, border.Selected })
+			.Select(group => new PartialMatteGroup(
+				group.Key.Name,
+				group.Key.Size,
+				group.Key.Selected,
+				[.. group.Select(Map)]))
+			.ToList();
+	}
+
+	public static List<PartialMatteEntity> Map(PartialMatteGroup partialMatteGroup)
+	{
+		return [.. partialMatteGroup.PartialMattes.Select(border => new PartialMatteEntity
+		{
+			Name = border.Name,
+			Size = border.Size,
+			Orientation = border.Orientation.ToString(),
+			FilePath = border.FilePath,
+			Selected = partialMatteGroup.Selected,
+		})];
+	}
+}

@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application.FileSystem;
+
+public interface IFileSystemExplorer
+{
+    void Open(string path);
+}

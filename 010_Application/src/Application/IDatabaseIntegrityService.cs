@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application;
+
+public interface IDatabaseIntegrityService
+{
+    Task EnsureIntegrityAsync();
+}

@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application.LifeCycles;
+
+public interface IApplicationService
+{
+    void CloseApplication();
+}

@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application.LifeCycles;
+
+public interface IStartupTask
+{
+    Task RunAsync();
+}

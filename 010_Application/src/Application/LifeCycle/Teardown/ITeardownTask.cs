@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application.LifeCycles;
+
+public interface ITeardownTask
+{
+    Task RunAsync();
+}

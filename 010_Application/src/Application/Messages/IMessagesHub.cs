@@ -1,0 +1,7 @@
+namespace HotFolderPrint.Application.Messages;
+
+public interface IMessagesHub
+{
+    Task InitializeAsync();
+    Task ShutdownAsync();
+}

@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application.Metrics;
+
+public interface IMetricsWebRepository
+{
+    Task CreateAsync(MetricsModel metricsModel);
+}

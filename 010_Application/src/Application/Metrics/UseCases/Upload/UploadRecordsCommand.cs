@@ -1,0 +1,7 @@
+using MediatR;
+
+namespace HotFolderPrint.Application.Metrics.UseCases.Upload;
+
+public sealed class UploadRecordsCommand : IRequest
+{
+}

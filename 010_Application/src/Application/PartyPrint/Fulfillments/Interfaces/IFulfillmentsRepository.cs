@@ -1,0 +1,8 @@
+using HotFolderPrint.Application.PartyPrint.Photos;
+
+namespace HotFolderPrint.Application.PartyPrint.Fulfillments;
+
+public interface IFulfillmentsRepository
+{
+    Task<List<PhotoModel>> GetFulfillmentList();
+}

@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Application.PartyPrint.Posts;
+
+public interface IPostsRepository
+{
+    Task<bool> RequestListAsync();
+}

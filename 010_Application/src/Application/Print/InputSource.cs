@@ -1,0 +1,8 @@
+namespace HotFolderPrint.Application.Print;
+
+public enum InputSource
+{
+    Folder,
+    UI,
+    PartyPrint
+}

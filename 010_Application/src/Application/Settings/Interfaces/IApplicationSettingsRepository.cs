@@ -1,0 +1,7 @@
+namespace HotFolderPrint.Application.Settings;
+
+public interface IApplicationSettingsRepository
+{
+    Task<ApplicationSettings> GetAsync();
+    Task<ApplicationSettings> UpdateAsync(ApplicationSettings settings);
+}

@@ -1,0 +1,7 @@
+namespace HotFolderPrint.Application.Settings;
+
+public enum MeasurementUnit
+{
+    Imperial,
+    Metric
+}

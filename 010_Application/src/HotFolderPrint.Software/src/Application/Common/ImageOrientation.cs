@@ -1,0 +1,9 @@
+namespace HotFolderPrint.Application.Common
+{
+    public enum ImageOrientation
+    {
+        Portrait,
+        Landscape,
+        Square,
+    }
+}

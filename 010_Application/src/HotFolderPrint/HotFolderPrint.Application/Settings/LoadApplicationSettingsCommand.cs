@@ -1,0 +1,8 @@
+using MediatR;
+
+namespace HotFolderPrint.Application.Settings
+{
+    public sealed class LoadApplicationSettingsCommand : IRequest
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using HotFolderPrint.Web.Common.Models;
+using HotFolderPrint.Web.Common.ReadModels;
+
+using RestEase;
+
+namespace HotFolderPrint.Web.Api.Clients
+{
+    public interface IFulfillmentsClient
+    {
+        [Get("fulfillments")]
+        [Header("Api-Version", "1.0")]
+        Task<List<FulfillmentReadModel>> ListAsync([Query] Guid eventId, [Query] Guid locationId, [Query] string? status = null);
+
+        [Put("fulfillments/{fulfillmentId}")]
+        [Header("Api-Version", "1.0")]
+        Task<FulfillmentReadModel> SetAsync([Path] Guid fulfillmentId, [Body] SetFulfillmentInput fulfillment);
+    }
+}
