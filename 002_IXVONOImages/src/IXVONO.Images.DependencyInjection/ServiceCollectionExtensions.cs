@@ -8,12 +8,15 @@ namespace IXVONO.Images.DependencyInjection
     {
         public static IServiceCollection AddIxvonoImages(this IServiceCollection services, ImageWrapper wrapper, ServiceLifetime lifetime)
         {
+#if IMAGESHARP
             if (wrapper == ImageWrapper.ImageSharp)
             {
                 services.TryAdd(new ServiceDescriptor(typeof(IImageFactory), typeof(ImageSharpImageFactory), lifetime));
                 services.TryAdd(new ServiceDescriptor(typeof(IImageInfoService), typeof(ImageSharpImageInfoService), lifetime));
             }
-            else if (wrapper == ImageWrapper.ImageMagick)
+            else
+#endif
+            if (wrapper == ImageWrapper.ImageMagick)
             {
                 services.TryAdd(new ServiceDescriptor(typeof(IImageFactory), typeof(ImageMagickImageFactory), lifetime));
                 services.TryAdd(new ServiceDescriptor(typeof(IImageInfoService), typeof(ImageMagickImageInfoService), lifetime));

@@ -6,4 +6,13 @@ namespace IXVONO.Images
         Bold,
         Italic
     }
+
+    public class FontModel
+    {
+        public string Family { get; set; } = string.Empty;
+
+        public double Size { get; set; } = 12;
+
+        public FontStyles Style { get; set; }
+    }
 }

@@ -4,6 +4,7 @@ namespace IXVONO.Images
     {
         Jpeg,
         Png,
-        Heic
+        Heic,
+        JPEG = Jpeg
     }
 }

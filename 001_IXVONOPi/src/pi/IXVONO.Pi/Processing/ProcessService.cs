@@ -24,7 +24,6 @@ public class ProcessService : IProcessService
         var result = string.Empty;
         string errorOutput = null;
         string data = null;
-        command = command.Replace("\"", "\"\"");
 
         if (log) _logger.LogInformation("Process command: " + command);
 
@@ -32,7 +31,7 @@ public class ProcessService : IProcessService
         {
             StartInfo =
             {
-                Arguments = "-c \"" + command + "\"",
+                ArgumentList = { "-c", command },
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true

@@ -1,0 +1,15 @@
+namespace IXVONO.Images
+{
+    public class ImageInfoModel
+    {
+        public int Width { get; set; }
+
+        public int Height { get; set; }
+
+        public int Orientation { get; set; }
+
+        public ImageColorSpace ColorSpace { get; set; }
+
+        public ImageFormat ImageFormat { get; set; }
+    }
+}
