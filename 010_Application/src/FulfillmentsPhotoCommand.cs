@@ -91,7 +91,7 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.Photo
                 Green = settings.Green,
                 Blue = settings.Blue,
                 AutoColor = settings.AutoColor,
-                ArchiveImageDirectory = await _mediator.Send(new ArchiveImageCommand(printerCapabilities.PrintSize, request.Photo.ImageFilename)),
+                ArchiveImageDirectory = await _mediator.Send(new ArchiveImageCommand(printerCapabilities.PrintSize, request.Photo.ImageFilename, null)),
                 ExternalId = request.Photo.PostId.ToString(),
                 DeleteImage = true,
                 Source = InputSource.PartyPrint

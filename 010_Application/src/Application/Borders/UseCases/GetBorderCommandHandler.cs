@@ -17,7 +17,7 @@ internal class GetBorderCommandHandler : IRequestHandler<GetBorderCommand, strin
             var borderSizeOrientation = borderGroup.Borders.FirstOrDefault(x => x.Orientation == request.Orientation);
             if (borderSizeOrientation != null)
             {
-                return borderSizeOrientation.FilePath.AbsolutePath;
+                return borderSizeOrientation.FilePath.LocalPath;
             }
         }
 

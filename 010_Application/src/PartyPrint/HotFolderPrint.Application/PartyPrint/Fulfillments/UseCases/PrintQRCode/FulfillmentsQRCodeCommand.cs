@@ -10,7 +10,6 @@ using HotFolderPrint.Application.Printers.Repositories;
 using HotFolderPrint.Application.Settings;
 using MediatR;
 using Microsoft.Extensions.Logging;
-using SixLabors.ImageSharp;
 
 namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.PrintQRCode
 {
@@ -55,7 +54,7 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.PrintQRCod
 
                 int size = (printSize == "s8x10" || printSize == "sA4") ? 21 : 20;
                 // Generate the QRCode
-                using var imageQrcode = _imageFactory.Create(GenerateQrcode(request.AccessUri, size), IXVONO.Images.PixelFormat.Bgr24);
+                using var imageQrcode = _imageFactory.Create(new MemoryStream(GenerateQrcode(request.AccessUri, size)), IXVONO.Images.PixelFormat.Bgr24);
                 // Shrink the QR code if it is larger than the template area
                 if (imageQrcode.Width > archivedTemplate.ImageWidth || imageQrcode.Height > archivedTemplate.ImageHeight)
                     imageQrcode.Resize(Math.Max(archivedTemplate.ImageWidth, archivedTemplate.ImageHeight));
@@ -85,14 +84,12 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.PrintQRCod
             }
         }
 
-        private string GenerateQrcode(string url, int size)
+        private byte[] GenerateQrcode(string url, int size)
         {
             using QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
             using QRCoder.QRCodeData qrCodeData = qrGenerator.CreateQrCode(url, QRCoder.QRCodeGenerator.ECCLevel.Q);
-            using QRCoder.QRCode qrCode = new QRCoder.QRCode(qrCodeData);
-            var path = System.IO.Path.Combine(_config.BaseApplicationPath, "url.jpg");
-            qrCode.GetGraphic(size).SaveAsJpeg(path);
-            return path;
+            using QRCoder.PngByteQRCode qrCode = new QRCoder.PngByteQRCode(qrCodeData);
+            return qrCode.GetGraphic(size);
         }
     }
 }

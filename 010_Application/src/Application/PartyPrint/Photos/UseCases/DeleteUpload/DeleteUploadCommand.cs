@@ -1,0 +1,5 @@
+namespace HotFolderPrint.Application.PartyPrint.Photos.UseCases.DeleteUpload;
+
+public sealed class DeleteUploadCommand : IRequest
+{
+}
