@@ -94,11 +94,19 @@ namespace LitePrint
         s8x12_Trifold_Simplex,
         s8x12_Trifold_Duplex,
         s8x10P5_Photobook,
-        s8x10P5_Calendar
+        s8x10P5_Calendar,
+        postcard4x6,
+        postcard5x7,
+        s6x2,
+        s6x2r,
+        s4x2,
+        s4x2r
     };
 
     public enum Overcoat
     {
+        NONE = -3,
+        OvercoatFinishTypeNotUsed = -2,
         Undefined = -1,
         Glossy = 0,
         Matte = 1,
@@ -131,7 +139,8 @@ namespace LitePrint
         STATUS_PRINTING, 
         STATUS_INVALID_MEDIATYPE,
         STATUS_SETTING_TRAY_OPEN,
-        STATUS_PANORAMIC_RIBBONOUT
+        STATUS_PANORAMIC_RIBBONOUT,
+        STATUS_FINISHING
     }
 
     public enum ImageStatus
@@ -139,7 +148,9 @@ namespace LitePrint
         Pending = 0,
         Processing = 1,
         SentToPrinter = 2,
-        Failed = 3
+        Failed = 3,
+        NotifyJobCompleted = 4,
+        NotifyJobCanceledWithError = 5
     }
 
     public enum PaperTypes

@@ -14,6 +14,7 @@ namespace LitePrint
         void StartPrinting();
         bool IsPrinting();
         void Initialize();
+        void LoadConfiguration();
         bool DeletePrintJob(string id);
         void SetPrinterSettings(List<PrinterSettingsModel> printerSettingsModels);
         bool HasCorrectMedia(int device, string prefix);

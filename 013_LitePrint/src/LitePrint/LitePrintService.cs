@@ -60,6 +60,16 @@ namespace LitePrint
             _printSystem.Initialize();
         }
 
+        /// <summary>
+        /// Load the configuration files (settings, icm, print sizes)
+        /// </summary>
+        public void LoadConfiguration()
+        {
+            LoadSettingsModel();
+            LoadIcmModels();
+            _printSystem.Initialize();
+        }
+
         private void LoadSettingsModel()
         {
             if (_settingsModel == null)
@@ -684,6 +694,11 @@ namespace LitePrint
             printJobModels.ForEach(x =>
             {
                 PrintEvent?.Invoke(x);
+                if (x.Status is ImageStatus.SentToPrinter or ImageStatus.Failed)
+                {
+                    x.Status = x.Status == ImageStatus.Failed ? ImageStatus.NotifyJobCanceledWithError : ImageStatus.NotifyJobCompleted;
+                    PrintEvent?.Invoke(x);
+                }
             });
         }
 
@@ -763,7 +778,7 @@ namespace LitePrint
             {
                 printJobModel.SerialNumber = serialnumber;
 
-                if (printJobModel.OvercoatFinishType == Overcoat.Undefined)
+                if (printJobModel.OvercoatFinishType is Overcoat.Undefined or Overcoat.OvercoatFinishTypeNotUsed)
                 {
                     if (printerSettingsModel != null)
                     {

@@ -12,7 +12,7 @@ namespace LitePrint
     /// <summary>
     /// parse the version and get the major version only
     /// </summary>
-    public static int GetMajorVersion(string version)
+    public static int GetMajorVersion(this string version)
     {
       try
       {
@@ -27,7 +27,7 @@ namespace LitePrint
       }
     }
 
-    public static string GetPaperSize(string papertype)
+    public static string GetPaperSize(this string papertype)
     {
       switch (papertype)
       {
@@ -175,44 +175,44 @@ namespace LitePrint
       }
     }
 
-    public static bool IsDuplex(string printSize)
+    public static bool IsDuplex(this string printSize)
     {
       PrintSize size;
       Enum.TryParse(printSize, true, out size);
       switch (size)
       {
-        case PrintSize.s4x6:
-        case PrintSize.s4P5x6:
-        case PrintSize.s3P5x5:
-        case PrintSize.s5x7:
-        case PrintSize.s6x8:
-        case PrintSize.s6x9:
-        case PrintSize.s1x6:
-        case PrintSize.s1x7:
-        case PrintSize.s1x8:
-        case PrintSize.s1x9:
-        case PrintSize.s1x10:
-        case PrintSize.s1x11:
-        case PrintSize.s1x12:
-        case PrintSize.s1x13:
+        case PrintSize.s4x8_Duplex:
+        case PrintSize.s5x7_Duplex:
+        case PrintSize.s6x8_Duplex:
+        case PrintSize.s8x10_Duplex:
+        case PrintSize.s8x10P5_Duplex:
+        case PrintSize.s8x12_Duplex:
+        case PrintSize.s8x10_Trifold_Simplex:
+        case PrintSize.s8x10_Trifold_Duplex:
+        case PrintSize.s8x12_Trifold_Simplex:
+        case PrintSize.s8x12_Trifold_Duplex:
+        case PrintSize.s8x10P5_Photobook:
+        case PrintSize.s8x10P5_Calendar:
+        case PrintSize.postcard4x6:
+        case PrintSize.postcard5x7:
           return true;
       }
 
       return false;
     }
 
-    public static bool IsPhotoDuplex(string printSize)
+    public static bool IsPhotoDuplex(this string printSize)
     {
       PrintSize size;
       Enum.TryParse(printSize, true, out size);
       switch (size)
       {
-        case PrintSize.s4x6:
-        case PrintSize.s4P5x6:
-        case PrintSize.s3P5x5:
-        case PrintSize.s5x7:
-        case PrintSize.s6x8:
-        case PrintSize.s6x9:
+        case PrintSize.s4x8_Duplex:
+        case PrintSize.s5x7_Duplex:
+        case PrintSize.s6x8_Duplex:
+        case PrintSize.s8x10_Duplex:
+        case PrintSize.s8x10P5_Duplex:
+        case PrintSize.s8x12_Duplex:
           return true;
       }
 
@@ -224,7 +224,7 @@ namespace LitePrint
     /// </summary>
     /// <param name="printSize"></param>
     /// <returns></returns>
-    public static bool IsPanoramic(string printSize)
+    public static bool IsPanoramic(this string printSize)
     {
       PrintSize size;
       Enum.TryParse(printSize, true, out size);
@@ -242,7 +242,7 @@ namespace LitePrint
       return false;
     }
 
-    public static int GetPanoramicPanels(string printSize)
+    public static int GetPanoramicPanels(this string printSize)
     {
       PrintSize size;
       Enum.TryParse(printSize, out size);

@@ -1,0 +1,6 @@
+namespace LitePrint.Models;
+
+public class PrinterEventArgs
+{
+    public List<PrinterInfoModel> PrinterInfoModels { get; set; }
+}

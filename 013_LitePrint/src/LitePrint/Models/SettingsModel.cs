@@ -1,0 +1,6 @@
+namespace LitePrint.Models;
+
+public class SettingsModel
+{
+    public int MultiCutTimeout { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace LitePrint.Models;
+
+public class SizeModel
+{
+    public double X { get; set; }
+    public double Y { get; set; }
+    public double Width { get; set; }
+    public double Height { get; set; }
+}

@@ -1,0 +1,93 @@
+using System.Reflection;
+using IXVONO.Images;
+using LitePrint;
+using LitePrint.Models;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace HotFolderPrint.Tests.LitePrint;
+
+// Through AddLitePrintService with the stand-in printer (stubs/LitePrintNative, default: one DS620 with 4x6 media).
+public class LitePrintTests
+{
+    private static readonly string Res = Unpack();
+
+    // the Res files of HotFolderPrint.Content, unpacked as CreateSystemFilesStartupTask does
+    private static string Unpack()
+    {
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        var content = Assembly.Load("HotFolderPrint.Content");
+        foreach (var name in content.GetManifestResourceNames())
+        {
+            var parts = name["HotFolderPrint.Content.".Length..].Split('.');
+            var file = Path.Combine([dir, .. parts[..^2], parts[^2] + "." + parts[^1]]);
+            Directory.CreateDirectory(Path.GetDirectoryName(file)!);
+            using var stream = File.Create(file);
+            content.GetManifestResourceStream(name)!.CopyTo(stream);
+        }
+
+        return dir;
+    }
+
+    private static ServiceProvider Provider()
+    {
+        ResourceFileExt.SetResourceDirectory(Res);
+        return new ServiceCollection().AddSingleton(typeof(ILogger<>), typeof(NullLogger<>)).AddLitePrintService().BuildServiceProvider();
+    }
+
+    [Fact]
+    public void Printers_are_listed_with_type_media_status_and_their_print_sizes()
+    {
+        using var provider = Provider();
+        var litePrint = provider.GetRequiredService<ILitePrintService>();
+
+        var printer = Assert.Single(litePrint.GetPrinterInfo());
+        Assert.Equal(("DS620", "STANDIN1", PaperTypes.CSP_4x6, "4x6", PrinterStatus.STATUS_OK),
+            (printer.PrinterType, printer.SerialNumber, printer.PaperTypesValue, printer.PaperType, printer.Status));
+        Assert.True(printer.MediaRemaining > 0);
+        Assert.Equal(["s4x6", "s2x6"], litePrint.GetPrintSizes()![0].PrintSizeModels.Select(x => x.PrintSize));
+    }
+
+    [Fact]
+    public async Task A_queued_4x6_job_is_sent_by_the_driving_loop_and_reported_completed()
+    {
+        using var provider = Provider();
+        var litePrint = provider.GetRequiredService<ILitePrintService>();
+        litePrint.GetPrintSizes();
+        var photo = Path.Combine(Res, "photo.jpg");
+        using (var image = provider.GetRequiredService<IImageFactory>().Create(600, 400))
+        {
+            image.SaveAsJpeg(photo);
+        }
+
+        var done = new TaskCompletionSource<ImageStatus>();
+        litePrint.PrintEvent += job => { if (job.Status >= ImageStatus.NotifyJobCompleted) done.TrySetResult(job.Status); };
+        litePrint.Print(new PrintJobModel { Id = "4x6", PrintSize = "s4x6", ImageFilename = photo, OvercoatFinishType = Overcoat.OvercoatFinishTypeNotUsed });
+        foreach (var service in provider.GetServices<IHostedService>())
+        {
+            await service.StartAsync(default);
+        }
+
+        Assert.Equal(ImageStatus.NotifyJobCompleted, await done.Task.WaitAsync(TimeSpan.FromSeconds(60)));
+        var page = new DirectoryInfo(Environment.GetEnvironmentVariable("LITEPRINT_OUTPUT_DIR") ?? "/tmp/liteprint-pages").GetFiles($"STANDIN1-{Environment.ProcessId}-*.ppm").MaxBy(f => f.LastWriteTimeUtc)!;
+        // page as big as the s4x6 print layout, overcoat "not used" printed as the default (Glossy = 0)
+        Assert.Equal(["P6", "# qty=1 media_size=3 overcoat=0 cutter=0", "1844 1240"], File.ReadLines(page.FullName).Take(3));
+    }
+
+    [Fact]
+    public void A_job_for_a_size_no_printer_has_fails()
+    {
+        using var provider = Provider();
+        var litePrint = provider.GetRequiredService<ILitePrintService>();
+        litePrint.GetPrintSizes();
+        var job = new PrintJobModel { Id = "8x10", PrintSize = "s8x10", ImageFilename = "none.jpg" };
+
+        litePrint.Print(job);
+        litePrint.StartPrinting();
+
+        Assert.Equal(ImageStatus.Failed, job.Status);
+        Assert.False(litePrint.IsPrinting());
+    }
+}
