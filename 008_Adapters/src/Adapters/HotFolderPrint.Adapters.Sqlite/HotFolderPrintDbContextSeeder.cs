@@ -61,19 +61,19 @@ internal class HotFolderPrintDbContextSeeder : IDbContextSeeder
 
             var rev = fileName.Split("_").Reverse();
 
-            var orientation = ImageOrientation.square;
+            var orientation = ImageOrientation.Square;
 
             if (rev.First().Contains("h"))
             {
-                orientation = ImageOrientation.horizontal;
+                orientation = ImageOrientation.Landscape;
             }
             else if (rev.First().Contains("v"))
             {
-                orientation = ImageOrientation.vertical;
+                orientation = ImageOrientation.Portrait;
             }
 
             var name = rev.Skip(1).First();
-            var size = string.Join("_", rev.Skip(2));
+            var size = string.Join("_", rev.Skip(2).Reverse());
 
             var entity = new BorderEntity
             {
@@ -103,19 +103,19 @@ internal class HotFolderPrintDbContextSeeder : IDbContextSeeder
 
             var rev = fileName.Split("_").Reverse();
 
-            var orientation = ImageOrientation.square;
+            var orientation = ImageOrientation.Square;
 
             if (rev.First().Contains("h"))
             {
-                orientation = ImageOrientation.horizontal;
+                orientation = ImageOrientation.Landscape;
             }
             else if (rev.First().Contains("v"))
             {
-                orientation = ImageOrientation.vertical;
+                orientation = ImageOrientation.Portrait;
             }
 
             var name = rev.Skip(1).First();
-            var size = string.Join("_", rev.Skip(2));
+            var size = string.Join("_", rev.Skip(2).Reverse());
 
             var entity = new PartialMatteEntity
             {
@@ -147,7 +147,7 @@ internal class HotFolderPrintDbContextSeeder : IDbContextSeeder
             {
                 FilePath = new Uri(Path.Combine(_fileSystem.GetLocalDirectory("Res", "PartialMattes"), "s8x8_dnplogo.jpg")),
                 Name = "dnplogo",
-                Orientation = ImageOrientation.square.ToString(),
+                Orientation = ImageOrientation.Square.ToString(),
                 Selected = false,
                 Size = "s8x8",
             });

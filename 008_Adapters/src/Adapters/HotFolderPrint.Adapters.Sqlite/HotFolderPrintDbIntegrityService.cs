@@ -26,7 +26,7 @@ internal class HotFolderPrintDbIntegrityService : IDatabaseIntegrityService
             .ExecuteSqlAsync($"""
                     
                 UPDATE PrinterSettings
-                SET IcmFile = {basePath ?? string.Empty} || IcmFile
+                SET IcmFile = {basePath ?? string.Empty} || substr(IcmFile, 2)
                 WHERE IcmFile LIKE './%'
                 """);
 
@@ -54,7 +54,7 @@ internal class HotFolderPrintDbIntegrityService : IDatabaseIntegrityService
                 {
                     FilePath = new Uri(s8x8path),
                     Name = "dnplogo",
-                    Orientation = ImageOrientation.square.ToString(),
+                    Orientation = ImageOrientation.Square.ToString(),
                     Selected = false,
                     Size = "s8x8",
                 });

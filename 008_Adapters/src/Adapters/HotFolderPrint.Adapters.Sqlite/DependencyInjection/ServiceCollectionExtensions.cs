@@ -4,6 +4,7 @@ using HotFolderPrint.Adapters.Sqlite.Metrics;
 using HotFolderPrint.Adapters.Sqlite.PartialMattes;
 using HotFolderPrint.Adapters.Sqlite.PartyPrint;
 using HotFolderPrint.Adapters.Sqlite.Printers;
+using HotFolderPrint.Adapters.Sqlite.Printers.Repositories;
 using HotFolderPrint.Adapters.Sqlite.Settings;
 using HotFolderPrint.Application;
 using HotFolderPrint.Application.Borders;

@@ -70,7 +70,7 @@ internal static class HotFolderPrintMapper
     {
         if (!Enum.TryParse(entity.MeasurementUnit, out MeasurementUnit measurementUnit))
         {
-            measurementUnit = MeasurementUnit.Millimeters;
+            measurementUnit = MeasurementUnit.Metric;
         }
 
         return new ApplicationSettings(
@@ -92,7 +92,7 @@ internal static class HotFolderPrintMapper
         {
             var language = System.Globalization.CultureInfo.CurrentCulture?.Parent?.Name ?? "en";
 
-            var measurementUnit = MeasurementUnit.Millimeters.ToString();
+            var measurementUnit = MeasurementUnit.Metric.ToString();
 
             return _default ??= new ApplicationSettingsEntity
             {

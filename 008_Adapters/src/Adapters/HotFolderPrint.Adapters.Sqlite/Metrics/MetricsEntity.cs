@@ -10,15 +10,15 @@ public sealed class MetricsEntity
     public DateTime PrintTime { get; private set; }
     public bool Edited { get; private set; }
     public int OutputQuantity { get; private set; }
-    public string SoftwareVersion { get; private set; }
-    public string OSVersion { get; private set; }
-    public string PrinterSerialNumber { get; private set; }
-    public string PrintSize { get; private set; }
-    public string PrinterMedia { get; private set; }
+    public string? SoftwareVersion { get; private set; }
+    public string? OSVersion { get; private set; }
+    public string? PrinterSerialNumber { get; private set; }
+    public string? PrintSize { get; private set; }
+    public string? PrinterMedia { get; private set; }
     public string InputSource { get; private set; }
-    public string Printer { get; private set; }
-    public string Border { get; private set; }
-    public string PartialMatte { get; private set; }
+    public string? Printer { get; private set; }
+    public string? Border { get; private set; }
+    public string? PartialMatte { get; private set; }
     public int FailedSyncTries { get; private set; }
 
     [Obsolete("Entity Framework Integration")]

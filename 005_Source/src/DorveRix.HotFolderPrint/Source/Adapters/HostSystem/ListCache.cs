@@ -29,7 +29,7 @@ public sealed class ListCache<TModel> : IListCache<TModel>
 
     public void Set(List<TModel> models)
     {
-        _cache.Clear();
+        // a new list: a list an earlier Get() returned keeps its items
         _cache = new List<TModel>(models);
     }
 

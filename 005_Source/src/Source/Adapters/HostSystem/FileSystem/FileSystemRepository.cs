@@ -120,7 +120,7 @@ internal class FileSystemRepository : IFileSystemRepository
                 try
                 {
                     var ext = file.Extension.ToLower().TrimStart('.');
-                    if (!fileTypes.Any(x => x.Contains(ext)))
+                    if (ext.Length == 0 || !fileTypes.Any(x => x.Contains(ext)))
                     {
                         continue;
                     }

@@ -9,7 +9,7 @@ namespace HotFolderPrint.Adapters.HostSystem.FileSystem;
 
 // Wait for print directories to be prepared before scanning
 [DependsOn(typeof(Print.PrintDirectoriesHostedService))]
-public sealed class PrintFilesHostedService : IHostedService, IDisposable
+public sealed class PrintFilesHostedService : BackgroundService
 {
     public PrintFilesHostedService(IServiceProvider serviceProvider)
     {
@@ -17,7 +17,7 @@ public sealed class PrintFilesHostedService : IHostedService, IDisposable
         _timer = new PeriodicTimer(TimeSpan.FromSeconds(1));
     }
 
-    public async Task StartAsync(CancellationToken cancellationToken)
+    protected override async Task ExecuteAsync(CancellationToken cancellationToken)
     {
         while (await _timer.WaitForNextTickAsync(cancellationToken))
         {
@@ -41,14 +41,10 @@ public sealed class PrintFilesHostedService : IHostedService, IDisposable
         }
     }
 
-    public Task StopAsync(CancellationToken cancellationToken)
-    {
-        return Task.CompletedTask;
-    }
-
-    public void Dispose()
+    public override void Dispose()
     {
         _timer.Dispose();
+        base.Dispose();
     }
 
     private readonly IServiceProvider _serviceProvider;

@@ -31,8 +31,8 @@ namespace HotFolderPrint.Adapters.Sqlite.Printers.Repositories
 		// 按序列号获取打印机Settings
 		public async Task<PrinterSettings?> GetPrinterSettingsAsync(string serialNumber)
 		{
-			var printerSettings = await _context.PrinterSettings.FirstOrDefaultAsync(x => x.SerialNumber == serialNumber);
-			return printerSettings != null ? Mappers.PrinterSettingsMapper.Map(printerSettings) : null;
+			var printerSettings = await _context.PrinterSettings.Include(x => x.PrintSizeMargins).FirstOrDefaultAsync(x => x.SerialNumber == serialNumber);
+			return printerSettings != null ? PrinterSettingsMapper.Map(printerSettings) : null;
 		}
 
 
@@ -41,8 +41,8 @@ namespace HotFolderPrint.Adapters.Sqlite.Printers.Repositories
 		// 获取所有打印机Settings
 		public async Task<List<PrinterSettings>> GetAllPrinterSettingsAsync()
 		{
-			var printerSettings = await _context.PrinterSettings.ToListAsync();
-			return printerSettings.Select(Mappers.PrinterSettingsMapper.Map).ToList();
+			var printerSettings = await _context.PrinterSettings.Include(x => x.PrintSizeMargins).ToListAsync();
+			return printerSettings.Select(PrinterSettingsMapper.Map).ToList();
 		}
 
 		public async Task UpdatePrinterSettingsAsync(string serialNumber, string name, string displayName, string icmFile, string overcoat, bool decurl, string partialMatte, bool highDensity, bool highQuality)
@@ -77,6 +77,23 @@ namespace HotFolderPrint.Adapters.Sqlite.Printers.Repositories
 				_context.Update(printer);
 				await _context.SaveChangesAsync();
 			}
+		}
+
+		// 按序列号和打印尺寸保存边距
+		public async Task UpdatePrintSizeMarginsAsync(string serialNumber, PrintSizeMargins printSizeMargins)
+		{
+			var margins = await _context.PrintSizeMargins.AsTracking().FirstOrDefaultAsync(x => x.SerialNumber == serialNumber && x.PrintSize == printSizeMargins.PrintSize);
+			if (margins == null)
+			{
+				await _context.AddAsync(PrinterSettingsMapper.Map(serialNumber, printSizeMargins));
+			}
+			else
+			{
+				margins.XOffset = printSizeMargins.XOffset;
+				margins.YOffset = printSizeMargins.YOffset;
+				margins.Scale = printSizeMargins.Scale;
+			}
+			await _context.SaveChangesAsync();
 		}
 		#endregion
 

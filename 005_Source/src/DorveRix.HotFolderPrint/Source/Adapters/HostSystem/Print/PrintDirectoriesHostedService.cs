@@ -6,7 +6,7 @@ using Microsoft.Extensions.Hosting;
 
 namespace HotFolderPrint.Adapters.HostSystem.Print;
 
-public sealed class PrintDirectoriesHostedService : IHostedService, IDisposable
+public sealed class PrintDirectoriesHostedService : BackgroundService
 {
     public PrintDirectoriesHostedService(IServiceProvider serviceProvider, IEulaAcceptanceService eulaAcceptance)
     {
@@ -14,7 +14,7 @@ public sealed class PrintDirectoriesHostedService : IHostedService, IDisposable
         _eulaAcceptance = eulaAcceptance;
     }
 
-    public async Task StartAsync(CancellationToken cancellationToken)
+    protected override async Task ExecuteAsync(CancellationToken cancellationToken)
     {
         var firstRun = true; 
 
@@ -29,8 +29,8 @@ public sealed class PrintDirectoriesHostedService : IHostedService, IDisposable
             var appSettings = await scope.ServiceProvider.GetRequiredService<Application.Settings.IApplicationSettingsRepository>()
                 .GetAsync();
 
-            // Skip if EULA not yet accepted — but keep polling so we start once the user accepts
-            if (_eulaAcceptance.RequiresEulaAcceptance && !appSettings.AcceptedEula)
+            // Skip if EULA not yet accepted or no hot folder set — but keep polling so we start once the user accepts/sets one
+            if (_eulaAcceptance.RequiresEulaAcceptance && !appSettings.AcceptedEula || string.IsNullOrEmpty(appSettings.HotFolderPrintDirectory))
             {
                 continue;
             }
@@ -65,14 +65,10 @@ public sealed class PrintDirectoriesHostedService : IHostedService, IDisposable
         }
     }
 
-    public Task StopAsync(CancellationToken cancellationToken)
-    {
-        return Task.CompletedTask;
-    }
-
-    public void Dispose()
+    public override void Dispose()
     {
         _timer?.Dispose();
+        base.Dispose();
     }
 
     private readonly IServiceProvider _serviceProvider;

@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Adapters.Sqlite;
+
+public interface IDbContextSeeder
+{
+    Task SeedAsync();
+}
