@@ -64,7 +64,7 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.Photo
 
             var printSize = printerCapabilities.PrintSize;
             // Create photostrips
-            if (!string.IsNullOrEmpty(request.Photo.PrintSize))
+            if (request.Photo.PrintSize is "s6x2" or "s6x2r")
             {
                 var photostripPrintSize = _photostripService.GetPhotostripPrintSize(request.Photo.PrintSize);
                 if (photostripPrintSize == null)

@@ -84,6 +84,8 @@ public class ShieldService : IUpdateService, IDisposable
 
     public void Dispose()
     {
+        // registered as ShieldService and as IUpdateService: the container disposes it twice
+        if (updateObservable.IsDisposed) return;
         subscription?.Dispose();
         updateObservable.OnCompleted();
         updateObservable.Dispose();

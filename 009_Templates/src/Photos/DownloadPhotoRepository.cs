@@ -40,7 +40,7 @@ internal class DownloadPhotoRepository : IDownloadPhotoRepository
                     return false;
                 }
 
-                using (var fileStream = new FileStream(filename,FileMode.OpenOrCreate, FileAccess.Write))
+                using (var fileStream = new FileStream(filename,FileMode.Create, FileAccess.Write))
                 {
                     stream.CopyTo(fileStream);
 

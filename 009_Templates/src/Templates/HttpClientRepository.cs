@@ -24,7 +24,7 @@ internal class HttpClientRepository : IHttpClientRepository
         {
             using var stream = await _httpClient.GetStreamAsync(uri);
 
-            using var fileStream = new FileStream(filename,FileMode.OpenOrCreate, FileAccess.Write);
+            using var fileStream = new FileStream(filename,FileMode.Create, FileAccess.Write);
             
             await stream.CopyToAsync(fileStream);
             
@@ -44,7 +44,7 @@ internal class HttpClientRepository : IHttpClientRepository
     {
         try
         {
-            await _httpClient.GetAsync("https://vendor-site.example/");
+            await _httpClient.GetAsync(_httpClient.BaseAddress);
             return true;
         }
         catch

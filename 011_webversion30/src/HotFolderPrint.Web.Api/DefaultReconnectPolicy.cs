@@ -15,7 +15,7 @@ internal sealed class DefaultReconnectPolicy : IReconnectPolicy
             return TimeSpan.FromSeconds(5);
         }
 
-        throw new TimeoutException();
+        return TimeSpan.FromSeconds(10);
     }
 
     public TimeSpan? NextRetryDelay(RetryContext retryContext)

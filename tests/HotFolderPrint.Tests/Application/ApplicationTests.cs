@@ -6,6 +6,9 @@ using HotFolderPrint.Application.Borders.DataAccess;
 using HotFolderPrint.Application.Borders.UseCases;
 using HotFolderPrint.Application.DependencyInjection;
 using HotFolderPrint.Application.FileSystem;
+using HotFolderPrint.Application.PartyPrint.Nodes;
+using HotFolderPrint.Application.PartyPrint.PrinterCapabilities;
+using HotFolderPrint.Application.PartyPrint.Settings;
 using HotFolderPrint.Application.Printers;
 using HotFolderPrint.Application.Printers.List;
 using HotFolderPrint.Application.Printers.Repositories;
@@ -48,8 +51,11 @@ public class ApplicationTests
     [Fact]
     public async Task Printer_list_change_is_replayed_with_display_names()
     {
+        // AddApplication registers the handlers of every loaded assembly: party print's (009) needs these
         var sp = Build(s => s.AddSingleton(Fake<IPrinterSettingsRepository>.Make((m, a) => (string?)a[0] == "S1"
-            ? new PrinterSettings("S1", "T", "Front desk", "", "", false, "", false, false, "", []) : null).Proxy));
+            ? new PrinterSettings("S1", "T", "Front desk", "", "", false, "", false, false, "", []) : null).Proxy)
+            .AddSingleton(Fake<IPartyPrintSettingsRepository>.Make((m, a) => new PartyPrintSettingsModel()).Proxy)
+            .AddSingleton(Fake<INodesRepository>.Make().Proxy).AddSingleton(Fake<IPrinterCapabilitiesRepository>.Make().Proxy));
         Printer P(string sn) => new(1, sn, "DS620", "T", "OK", 0, 0, "", "", "", "", 0, 0, "", null);
 
         await sp.GetRequiredService<IMediator>().Publish(new PrinterListChangedEvent([P("S1"), P("S2")]));

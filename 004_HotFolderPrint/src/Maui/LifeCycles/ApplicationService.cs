@@ -1,11 +1,11 @@
 using HotFolderPrint.Application.LifeCycles;
 
-using Microsoft.Maui.Controls;
+using Microsoft.Extensions.Hosting;
 
 namespace HotFolderPrint.Maui.LifeCycles;
 
-internal class ApplicationService : IApplicationService {
+internal class ApplicationService(IHostApplicationLifetime lifetime) : IApplicationService {
     public void CloseApplication() {
-        Microsoft.Maui.Controls.Application.Current?.Quit();
+        lifetime.StopApplication();
     }
 }

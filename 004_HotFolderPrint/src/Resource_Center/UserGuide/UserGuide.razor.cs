@@ -1,9 +1,11 @@
 using HotFolderPrint.Application.FileSystem;
 using HotFolderPrint.Application.Settings;
 using HotFolderPrint.Maui.Resources.Localization;
+using HotFolderPrint.Maui.Services;
 using HotFolderPrint.Maui.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
+using Microsoft.JSInterop;
 using MudBlazor;
 
 namespace HotFolderPrint.Maui.ResourceCenter.UserGuide;
@@ -12,7 +14,8 @@ namespace HotFolderPrint.Maui.ResourceCenter.UserGuide;
 [Layout(typeof(ResourceCenterLayout))]
 public partial class UserGuide : ComponentBase
 {
-    [Inject]private ClipboardService _clipBoard { get; set; }
+    [Inject]private JSInterop _clipBoard { get; set; }
+    [Inject]private IJSRuntime _js { get; set; }
     [Inject]private IStringLocalizer<Localizations> _l { get; set; }
     [Inject]private IApplicationSettingsRepository _settings { get; set; }
     [Inject]private IFileSystemRepository _fileSystem { get; set; }
@@ -34,6 +37,6 @@ public partial class UserGuide : ComponentBase
 
     public async void OpenUserGuideLink()
     {
-        await Browser.Default.OpenAsync("https://printer-vendor.example/en-us/Software/Hot-Folder"); 
+        await _js.InvokeVoidAsync("open", "https://printer-vendor.example/en-us/Software/Hot-Folder", "_blank"); 
     }
 }

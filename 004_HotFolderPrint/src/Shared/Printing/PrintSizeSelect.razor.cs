@@ -54,7 +54,7 @@ public class PrintSizeSelect : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         var settings = await _settings.GetAsync();
-        if (settings.MeasurementUnit == MeasurementUnit.Imperial)
+        if (settings.MeasurementUnit == MeasurementUnit.Metric)
         {
             PrintSizeLocalizerPrefix = "m_";
         }

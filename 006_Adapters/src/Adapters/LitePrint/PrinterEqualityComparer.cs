@@ -102,7 +102,7 @@ internal class PrinterEqualityComparer : IEqualityComparer<Printer>
 
     public int GetHashCode([DisallowNull] Printer obj)
     {
-        return obj.GetHashCode();
+        return obj.SerialNumber.GetHashCode();
     }
 }
 internal sealed class PrinterListEqualityComparer : IEqualityComparer<List<Printer>>

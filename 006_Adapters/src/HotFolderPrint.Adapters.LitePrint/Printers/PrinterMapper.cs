@@ -42,7 +42,7 @@ internal static class PrinterMapper
         {
             Overcoat = Enum.Parse<Overcoat>(settings.Overcoat),
             IcmFile = Path.GetFileName(settings.IcmFile),
-            IcmFilePath = Path.GetDirectoryName(settings.IcmFile),
+            IcmFilePath = settings.IcmFile,
             PrinterTypes = Enum.Parse<PrinterTypes>(settings.PrinterType),
             PrintSizes = sizes,
             SerialNumber = settings.SerialNumber,

@@ -114,7 +114,7 @@ class PrintersRepository : IPrintersRepository
 
     public CropDefinition GetPrinterCroppingDefinition(string targetSize)
     {
-        var imageProfileLayout = _litePrint.GetCurrentPrintSizes().ToList()
+        var imageProfileLayout = (_litePrint.GetCurrentPrintSizes() ?? new()).ToList()
             .SelectMany(x => x.Value.PrintSizeModels).FirstOrDefault(x => x.PrintSize == targetSize);
 
         return imageProfileLayout == null ? new CropDefinition(0, 0) : new CropDefinition(imageProfileLayout.ImageWidth, imageProfileLayout.ImageHeight);
@@ -139,45 +139,45 @@ class PrintersRepository : IPrintersRepository
     {
         var printers = GetPrinters();
         printers = printers.Where(x => x.StatusCode != PrinterNotFoundStatusCode).ToList();
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.SixInch))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_A5))
         {
-            return PrintSize.p460.ToString();
+            return PrintSize.s6x8.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.TripleFourByEight))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_4x6 || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_PC))
         {
-            return PrintSize.p4889.ToString();
+            return PrintSize.s4x6.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix2x6Half))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_2L))
         {
-            return PrintSize.p46116.ToString();
+            return PrintSize.s5x7.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix2x6))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_Lx2))
         {
-            return PrintSize.p46120.ToString();
+            return PrintSize.s3P5x5.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.TwoBySix))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X10))
         {
-            return PrintSize.p26222.ToString();
+            return PrintSize.s8x10.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix4Cut))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_PCx2))
         {
-            return PrintSize.p46428.ToString();
+            return PrintSize.s4x6.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix2x6x2))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_4P5x6))
         {
-            return PrintSize.p46629.ToString();
+            return PrintSize.s4P5x6.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix3x4x2))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X12))
         {
-            return PrintSize.p463137.ToString();
+            return PrintSize.s8x12.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix6x9x9))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X6X2))
         {
-            return PrintSize.p466938.ToString();
+            return PrintSize.s8x6_2.ToString();
         }
-        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix13x18))
+        if (printers.Any(x => (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_A4FORMAT))
         {
-            return PrintSize.p46x1578.ToString();
+            return PrintSize.sA4.ToString();
         }
 
         return string.Empty;
@@ -187,13 +187,13 @@ class PrintersRepository : IPrintersRepository
     {
         var printers = GetPrinters();
         printers = printers.Where(x => x.StatusCode != PrinterNotFoundStatusCode).ToList();
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix3x4x2))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X12))
         {
-            return PrintSize.p46120d.ToString();
+            return PrintSize.s8x12_Duplex.ToString();
         }
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix6x9x9))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X6X2))
         {
-            return PrintSize.p26222d.ToString();
+            return PrintSize.s4x8_Duplex.ToString();
         }
 
         return string.Empty;
@@ -203,30 +203,30 @@ class PrintersRepository : IPrintersRepository
     {
         var printers = GetPrinters();
         printers = printers.Where(x => x.StatusCode != PrinterNotFoundStatusCode).ToList();
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix 
-                              || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.TripleFourByEight
-                              || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix4Cut
-                              || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix2x6x2))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_4x6 
+                              || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_PC
+                              || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_PCx2
+                              || (PaperTypes)Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_4P5x6))
         {
-            return PrintSize.p4889.ToString();
+            return PrintSize.s4x6.ToString();
         }
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix2x6Half
-                              || (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix2x6))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_2L
+                              || (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_Lx2))
         {
-            return PrintSize.p46116.ToString();
+            return PrintSize.s5x7.ToString();
         }
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.TwoBySix))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X10))
         {
-            return PrintSize.p26222.ToString();
+            return PrintSize.s8x10.ToString();
         }
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix3x4x2
-                              || (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix6x9x9))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X12
+                              || (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_8X6X2))
         {
-            return PrintSize.p463137.ToString();
+            return PrintSize.s8x12.ToString();
         }
-        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.FourBySix13x18))
+        if (printers.Any(x => (PaperTypes) Enum.Parse(typeof(PaperTypes), x.PaperTypeValue) == PaperTypes.CSP_A4FORMAT))
         {
-            return PrintSize.p46x1578.ToString();
+            return PrintSize.sA4.ToString();
         }
 
         return string.Empty;
@@ -307,23 +307,23 @@ class PrintersRepository : IPrintersRepository
 
     public bool IsDecurlAvailable(string printerType)
     {
-        return printerType == PrinterTypes.IXVONO_DS820_Decurl.ToString();
+        return printerType == PrinterTypes.QW410.ToString();
     }
 
     public bool IsPartialMatteAvailable(string printerType)
     {
         return printerType switch
         {
-            nameof(PrinterTypes.IXVONO_DS620) or nameof(PrinterTypes.IXVONO_DS820) or nameof(PrinterTypes.IXVONO_DS820_Decurl) => true,
+            nameof(PrinterTypes.DS620) or nameof(PrinterTypes.DS820) or nameof(PrinterTypes.QW410) => true,
             _ => false
         };
     }
 
     public string GetAvailableCalendarPrintSize()
     {
-        if (GetAvailablePrintSizes().Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p620.ToString())))
+        if (GetAvailablePrintSizes().Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x10P5_Calendar.ToString())))
         {
-            return PrintSize.p620.ToString();
+            return PrintSize.s8x10P5_Calendar.ToString();
         }
 
         return string.Empty;
@@ -334,13 +334,13 @@ class PrintersRepository : IPrintersRepository
         List<string> printSizes = new List<string>();
         var allAvailablePrintSizes = GetAvailablePrintSizes();
 
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p616x922.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x10P5_Photobook.ToString())))
         {
-            printSizes.Add(PrintSize.p616x922.ToString());
+            printSizes.Add(PrintSize.s8x10P5_Photobook.ToString());
         }
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p822.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x10P5_Duplex.ToString())))
         {
-            printSizes.Add(PrintSize.p822.ToString());
+            printSizes.Add(PrintSize.s8x10P5_Duplex.ToString());
         }
         return printSizes;
     }
@@ -350,13 +350,13 @@ class PrintersRepository : IPrintersRepository
         List<string> printSizes = new List<string>();
         var allAvailablePrintSizes = GetAvailablePrintSizes();
 
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p2x6.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s5x7_Folded.ToString())))
         {
-            printSizes.Add(PrintSize.p2x6.ToString());
+            printSizes.Add(PrintSize.s5x7_Folded.ToString());
         }
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p2x6d.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s6x8_Folded.ToString())))
         {
-            printSizes.Add(PrintSize.p2x6d.ToString());
+            printSizes.Add(PrintSize.s6x8_Folded.ToString());
         }
         return printSizes;
     }
@@ -366,13 +366,13 @@ class PrintersRepository : IPrintersRepository
         List<string> printSizes = new List<string>();
         var allAvailablePrintSizes = GetAvailablePrintSizes();
 
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p2x6x2.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x10_Trifold_Simplex.ToString())))
         {
-            printSizes.Add(PrintSize.p2x6x2.ToString());
+            printSizes.Add(PrintSize.s8x10_Trifold_Simplex.ToString());
         }
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p3x4x2.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x12_Trifold_Simplex.ToString())))
         {
-            printSizes.Add(PrintSize.p3x4x2.ToString());
+            printSizes.Add(PrintSize.s8x12_Trifold_Simplex.ToString());
         }
         return printSizes;
     }
@@ -382,13 +382,13 @@ class PrintersRepository : IPrintersRepository
         List<string> printSizes = new List<string>();
         var allAvailablePrintSizes = GetAvailablePrintSizes();
 
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p2x6x2d.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x10_Trifold_Duplex.ToString())))
         {
-            printSizes.Add(PrintSize.p2x6x2d.ToString());
+            printSizes.Add(PrintSize.s8x10_Trifold_Duplex.ToString());
         }
-        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p3x4x2d.ToString())))
+        if (allAvailablePrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x12_Trifold_Duplex.ToString())))
         {
-            printSizes.Add(PrintSize.p3x4x2d.ToString());
+            printSizes.Add(PrintSize.s8x12_Trifold_Duplex.ToString());
         }
         return printSizes;
     }
@@ -396,18 +396,18 @@ class PrintersRepository : IPrintersRepository
     public string GetTrifoldDuplexPrintSize(string printSize)
     {
         var allPrintSizes = GetAvailablePrintSizes();
-        if (printSize == PrintSize.p2x6x2.ToString())
+        if (printSize == PrintSize.s8x10_Trifold_Simplex.ToString())
         {
-            if (allPrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p2x6x2d.ToString())))
+            if (allPrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x10_Trifold_Duplex.ToString())))
             {
-                return PrintSize.p2x6x2d.ToString();
+                return PrintSize.s8x10_Trifold_Duplex.ToString();
             }
         }
-        if (printSize == PrintSize.p3x4x2.ToString())
+        if (printSize == PrintSize.s8x12_Trifold_Simplex.ToString())
         {
-            if (allPrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.p3x4x2d.ToString())))
+            if (allPrintSizes.Any(x => x.PrintSizes.Any(y => y.Size == PrintSize.s8x12_Trifold_Duplex.ToString())))
             {
-                return PrintSize.p3x4x2d.ToString();
+                return PrintSize.s8x12_Trifold_Duplex.ToString();
             }
         }
 
@@ -418,7 +418,7 @@ class PrintersRepository : IPrintersRepository
     {
         return printerType switch
         {
-            nameof(PrinterTypes.IXVONO_DS820) => true,
+            nameof(PrinterTypes.DS820) => true,
             _ => false
         };
     }
@@ -427,7 +427,7 @@ class PrintersRepository : IPrintersRepository
     {
         return printerType switch
         {
-            nameof(PrinterTypes.IXVONO_DS820_Decurl) => false,
+            nameof(PrinterTypes.QW410) => false,
             _ => true
         };
     }

@@ -76,7 +76,7 @@ public class Thumbnail : ComponentBase, IDisposable
     {
         _cancelled = true;
         _cts.Cancel();
-        StateHasChanged();
+        InvokeAsync(StateHasChanged);
     }
 
     public void Dispose()
@@ -106,7 +106,7 @@ public class Thumbnail : ComponentBase, IDisposable
             if (image is not null)
             {
                 image.Resize(Size);
-                thumbnail = image.ToBase64String(ImageFormat.Jpeg);
+                thumbnail = "data:image/jpeg;base64," + image.ToBase64String(ImageFormat.Jpeg);
 
                 return;
             }

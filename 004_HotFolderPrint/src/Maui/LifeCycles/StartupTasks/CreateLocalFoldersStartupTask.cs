@@ -28,8 +28,8 @@ public sealed class CreateLocalFoldersStartupTask : IStartupTask {
         _ = _fileSystemRepository.CreateLocalDirectory("Res/Data");
 
         // Ensure cached native app resources are removed between used.
-        _ = _fileSystemRepository.DeleteFiles(_fileSystemRepository.GetLocalDirectory("Images"));
-        _ = _fileSystemRepository.DeleteFiles(_fileSystemRepository.GetLocalDirectory("Templates"));
+        _fileSystemRepository.DeleteFiles(_fileSystemRepository.GetLocalDirectory("Images"));
+        _fileSystemRepository.DeleteFiles(_fileSystemRepository.GetLocalDirectory("Templates"));
 
         return Task.CompletedTask;
     }

@@ -3,6 +3,7 @@ using HotFolderPrint.Adapters.LitePrint.Image;
 using HotFolderPrint.Adapters.LitePrint.Print;
 using HotFolderPrint.Adapters.LitePrint.Printers;
 using HotFolderPrint.Application;
+using HotFolderPrint.Application.FileSystem;
 using HotFolderPrint.Application.Print;
 using HotFolderPrint.Application.PartyPrint.PrinterCapabilities;
 using HotFolderPrint.Application.Printers;
@@ -20,9 +21,8 @@ public static class ServiceCollectionExtensions
             !System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(
                 System.Runtime.InteropServices.OSPlatform.Windows))
         {
-            var folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            global::LitePrint.ResourceFileExt.SetResourceDirectory(
-                System.IO.Path.Combine(folder, "HotFolderPrint"));
+            var folder = services.Select(x => x.ImplementationInstance).OfType<FileSystemConfiguration>().Last().BaseApplicationPath;
+            global::LitePrint.ResourceFileExt.SetResourceDirectory(folder);
         }
 
         global::LitePrint.ServicesConfiguration.AddLitePrintService(services);

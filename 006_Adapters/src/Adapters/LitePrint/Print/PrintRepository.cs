@@ -5,10 +5,8 @@ using HotFolderPrint.Application.Metrics.UseCases.Add;
 using HotFolderPrint.Application.Printers.Repositories;
 using HotFolderPrint.Application.Print;
 using HotFolderPrint.Application.Print.UseCases.PrintBorder;
-using HotFolderPrint.Application.Print.UseCases.RotateImage;
 using HotFolderPrint.Application.Printers;
 using HotFolderPrint.Application.Printers.Settings;
-using HotFolderPrint.Application.Services;
 using HotFolderPrint.Application.Settings;
 using LitePrint;
 using MediatR;
@@ -119,7 +117,7 @@ internal class PrintRepository : IPrintRepository
                 printModel.TemplateFilename = await _mediator.Send(new PrintBorderCommand(printSize, imageFileFront));
                 printModel.ArchiveImageDirectory = await _mediator.Send(new ArchiveImageCommand(printSize, imageFileFront, imageFileBack));
                 printModel.DeleteImage = true;
-                printModel.Source = InputSource.HotFolder;
+                printModel.Source = InputSource.Folder;
                 _cache.Add(printModel);
                 _litePrintService.Print(PrintMapper.Map(printModel));
             }
@@ -151,7 +149,7 @@ internal class PrintRepository : IPrintRepository
             return true;
         }
 
-        if (System.Enum.TryParse<global::LitePrint.PrintSize>(dirs[lastIndex - 1], out size))
+        if (lastIndex > 0 && System.Enum.TryParse<global::LitePrint.PrintSize>(dirs[lastIndex - 1], out size))
         {
             // The second-to-last directory name is the print size
             printSize = size.ToString();

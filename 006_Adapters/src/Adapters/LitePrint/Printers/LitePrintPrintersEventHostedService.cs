@@ -25,6 +25,8 @@ internal sealed class LitePrintPrintersEventHostedService : IHostedService
 
     public Task StartAsync(CancellationToken cancellationToken)
     {
+        // the start-up tasks have unpacked LitePrint's Res files by now
+        _services.GetRequiredService<Application.Printers.Repositories.IPrintersRepository>().Initialize();
         _litePrint.PrinterEvent += _litePrint_PrinterEvent;
         return Task.CompletedTask;
     }
@@ -47,7 +49,7 @@ internal sealed class LitePrintPrintersEventHostedService : IHostedService
 
         cache.Set(printers);
 
-        var newlyDiscoveredPrinters = printers.Except(lastCache).ToList();
+        var newlyDiscoveredPrinters = printers.Except(lastCache, scope.ServiceProvider.GetRequiredService<IEqualityComparer<Printer>>()).ToList();
         foreach (var printer in newlyDiscoveredPrinters)
         {
             await mediator.Publish(new PrinterAddedEvent(printer));

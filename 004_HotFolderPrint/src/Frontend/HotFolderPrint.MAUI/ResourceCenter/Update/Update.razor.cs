@@ -63,6 +63,11 @@ public class UpdatePage : ComponentBase, IDisposable
 
     protected override void OnInitialized()
     {
+        subscription = _updateService.UpdateObservable().Subscribe(update => InvokeAsync(() =>
+        {
+            newVersion = update.Version;
+            StateHasChanged();
+        }));
     }
 
     private async Task Update()

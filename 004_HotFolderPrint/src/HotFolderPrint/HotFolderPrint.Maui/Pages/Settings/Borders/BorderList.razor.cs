@@ -43,8 +43,8 @@ namespace HotFolderPrint.Maui.Settings.Borders
                 PrintSizeLocalizerPrefix = "m_";
 
             subscriptions.AddRange([
-                _state.BorderGroups.Subscribe(bg => borderGroups = bg),
-                _state.PrintSizes.Subscribe(ps => printSizes = ps),
+                _state.BorderGroups.Subscribe(bg => { borderGroups = bg; InvokeAsync(StateHasChanged); }),
+                _state.PrintSizes.Subscribe(ps => { printSizes = ps; InvokeAsync(StateHasChanged); }),
             ]);
 
             await _mediator.Send(new ListBorderGroupsCommand(selectedPrintSize));
@@ -64,6 +64,7 @@ namespace HotFolderPrint.Maui.Settings.Borders
                 await _mediator.Send(new SelectBorderGroupCommand(borderGroup));
             else
                 await _mediator.Send(new UnselectBorderGroupCommand(borderGroup));
+            StateHasChanged();
         }
 
         public async void Delete(BorderGroup borderGroup) => await _mediator.Send(new DeleteBorderGroupCommand(borderGroup));

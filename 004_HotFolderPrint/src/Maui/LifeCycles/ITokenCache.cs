@@ -1,0 +1,6 @@
+namespace HotFolderPrint.Maui.LifeCycles;
+
+public interface ITokenCache {
+    void Add(CancellationTokenSource token);
+    List<CancellationTokenSource> GetAll();
+}
