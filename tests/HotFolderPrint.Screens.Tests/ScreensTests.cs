@@ -104,8 +104,8 @@ public class ScreensTests
         cut.Find("input").Change("Mine");
         cut.FindAll("button").Last().Click();
 
+        cut.WaitForAssertion(() => Assert.EndsWith($"/settings/borders?printSize={size}", navigation.Uri));
         Assert.Equal(("Mine", size), (sent!.Name, sent.Size));
-        Assert.EndsWith($"/settings/borders?printSize={size}", navigation.Uri);
         Assert.Equal(files, new[] { sent.Landscape, sent.Portrait, sent.Square }.Where(u => u != null).Select(u => u.LocalPath));
     }
 }
