@@ -98,11 +98,12 @@ public class ScreensTests
 
         for (var left = files.Count - 1; left >= 0; left--)
         {
-            cut.FindAll("button").First(b => b.TextContent.Contains("Select file")).Click();
+            // a thumbnail's render may replace the buttons between finding and clicking: click again on the next render
+            cut.WaitForAssertion(() => cut.FindAll("button").First(b => b.TextContent.Contains("Select file")).Click());
             cut.WaitForAssertion(() => Assert.Equal(left, cut.FindAll("button").Count(b => b.TextContent.Contains("Select file"))));
         }
-        cut.Find("input").Change("Mine");
-        cut.FindAll("button").Last().Click();
+        cut.WaitForAssertion(() => cut.Find("input").Change("Mine"));
+        cut.WaitForAssertion(() => cut.FindAll("button").Last().Click());
 
         cut.WaitForAssertion(() => Assert.EndsWith($"/settings/borders?printSize={size}", navigation.Uri));
         Assert.Equal(("Mine", size), (sent!.Name, sent.Size));

@@ -10,6 +10,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace HotFolderPrint.Tests.LitePrint;
 
 // Through AddLitePrintService with the stand-in printer (stubs/LitePrintNative, default: one DS620 with 4x6 media).
+[Collection(nameof(Adapters.LitePrintAdapterTests))] // the stand-in printer and LitePrint's resource folder are per process
 public class LitePrintTests
 {
     private static readonly string Res = Unpack();
@@ -47,7 +48,7 @@ public class LitePrintTests
         Assert.Equal(("DS620", "STANDIN1", PaperTypes.CSP_4x6, "4x6", PrinterStatus.STATUS_OK),
             (printer.PrinterType, printer.SerialNumber, printer.PaperTypesValue, printer.PaperType, printer.Status));
         Assert.True(printer.MediaRemaining > 0);
-        Assert.Equal(["s4x6", "s2x6"], litePrint.GetPrintSizes()![0].PrintSizeModels.Select(x => x.PrintSize));
+        Assert.Equal(["s4x6", "s2x6", "s4x2"], litePrint.GetPrintSizes()![0].PrintSizeModels.Select(x => x.PrintSize));
     }
 
     [Fact]

@@ -69,17 +69,17 @@ internal static class PrinterMapper
                 {
                     case Application.Common.ImageOrientation.Landscape:
                     {
-                        model.LandscapeFile = partialMatte.FilePath.AbsolutePath;
+                        model.LandscapeFile = partialMatte.FilePath.LocalPath;
                     }
                         break;
                     case Application.Common.ImageOrientation.Portrait:
                     {
-                        model.PortraitFile = partialMatte.FilePath.AbsolutePath;
+                        model.PortraitFile = partialMatte.FilePath.LocalPath;
                     }
                         break;
                     case Application.Common.ImageOrientation.Square:
                     {
-                        model.SquareFile = partialMatte.FilePath.AbsolutePath;
+                        model.SquareFile = partialMatte.FilePath.LocalPath;
                     }
                         break;
                 }

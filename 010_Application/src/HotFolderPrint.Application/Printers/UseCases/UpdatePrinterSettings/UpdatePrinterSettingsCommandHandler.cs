@@ -24,6 +24,7 @@ internal class UpdatePrinterSettingsCommandHandler : IRequestHandler<UpdatePrint
 
 	public async Task Handle(UpdatePrinterSettingsCommand request, CancellationToken cancellationToken)
 	{
+		_printersRepository.LoadPrinterSizes(); // the settings go with the sizes of each printer
 		_printersRepository.SetPrinterSettings(
 			await _printerSettingsRepository.GetAllPrinterSettingsAsync(),
 			await _partialMatteRepository.GetAllSelectedAsync());

@@ -67,6 +67,7 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.PrintQRCod
                     var settings = await _colorSettings.GetAsync();
                     _printRepository.Print(new PrintModel(Guid.NewGuid().ToString(), printSize, filename)
                     {
+                        Copies = 1,
                         Brightness = settings.Brightness,
                         Contrast = settings.Contrast,
                         Saturation = settings.Saturation,
