@@ -53,7 +53,13 @@ public sealed class LitePrintAdapterTests : IAsyncLifetime
         foreach (var service in _sp.GetServices<IHostedService>()) await service.StartAsync(default);
     }
 
-    public async Task DisposeAsync() { await _sp.DisposeAsync(); Directory.Delete(_dir, true); }
+    public async Task DisposeAsync()
+    {
+        foreach (var service in _sp.GetServices<IHostedService>()) await service.StopAsync(default);
+        await Task.Delay(500); // handlers under way
+        await _sp.DisposeAsync();
+        Directory.Delete(_dir, true);
+    }
 
     private static async Task<T> Until<T>(Func<Task<T?>> get)
     {
