@@ -14,6 +14,7 @@ using HotFolderPrint.Application.PartyPrint.Settings;
 using HotFolderPrint.Application.Print;
 using HotFolderPrint.Application.Printers;
 using HotFolderPrint.Application.Printers.Repositories;
+using HotFolderPrint.Application.Printers.UseCases.PrinterStatusChanged;
 using HotFolderPrint.Tests.Application;
 using HotFolderPrint.Web.Api.V3_0.DependencyInjection;
 using HotFolderPrint.Web.Common.Models;
@@ -36,6 +37,7 @@ public sealed class PartyPrintFixture : IAsyncLifetime
     public IServiceProvider Sp;
     public JsonNode Event;
     public TimeSpan ServerAway;
+    public Fake<IPrinterCapabilitiesRepository> Capabilities;
     private Process _server;
 
     public T Get<T>() where T : notnull => Sp.GetRequiredService<T>();
@@ -58,6 +60,12 @@ public sealed class PartyPrintFixture : IAsyncLifetime
         listener.Stop();
 
         PrinterCapabilitiesModel? caps = null;
+        Capabilities = Fake<IPrinterCapabilitiesRepository>.Make((m, a) => m.Name switch
+        {
+            "GetDevices" => new List<Device> { new("1", "SN1", "PC", "1", 1, "DS620", "DS620", 1, 1, 0, "Ready", 0, null, null, null, null) },
+            "UpdateCapabilities" => caps = new() { SerialNumber = (string)a[0], PrintSize = (string)a[1], Connected = (bool?)a[4] ?? caps.Connected },
+            _ => caps?.Connected == true ? caps : null
+        }).Fake;
         Sp = Sqlite.SqliteAdapterTests.Build(Dir, s => s.RemoveAll<IHostedService>().AddIxvonoImages(ImageWrapper.ImageMagick, ServiceLifetime.Transient)
             .AddHotFolderPrintWeb(uri, 1).AddWebAdapter(uri).AddSingleton(Fake<IPhotostripService>.Make().Proxy)
             .AddSingleton(Fake<IXVONO.Pi.DeviceInfo.IDeviceInfoService>.Make((_, _) => "test").Proxy)
@@ -65,12 +73,7 @@ public sealed class PartyPrintFixture : IAsyncLifetime
             .AddSingleton(Fake<IPrintRepository>.Make((_, a) => { if (a is [PrintModel p]) Prints.Add(p); return null; }).Proxy)
             .AddSingleton(Fake<IPrintersRepository>.Make((m, _) => m.Name switch
                 { "GetPrinters" => new List<Printer>(), "GetAvailablePrintSizes" => new List<PrinterPrintSize>(), "GetTemplateDefaultPrintSize" => "s4x6", _ => null }).Proxy)
-            .AddSingleton(Fake<IPrinterCapabilitiesRepository>.Make((m, a) => m.Name switch
-            {
-                "GetDevices" => new List<Device> { new("1", "SN1", "PC", "1", 1, "DS620", "DS620", 1, 1, 0, "Ready", 0, null, null, null, null) },
-                "UpdateCapabilities" => caps = new() { SerialNumber = (string)a[0], PrintSize = (string)a[1], Connected = (bool?)a[4] ?? caps.Connected },
-                _ => caps?.Connected == true ? caps : null
-            }).Proxy));
+            .AddSingleton((IPrinterCapabilitiesRepository)(object)Capabilities));
         Directory.CreateDirectory($"{Dir}/Templates"); // CreateLocalFoldersStartupTask's part (004)
         foreach (var hosted in Sp.GetServices<IHostedService>()) await hosted.StartAsync(default);
 
@@ -118,6 +121,14 @@ public sealed class PartyPrintTests(PartyPrintFixture f) : IClassFixture<PartyPr
         print.Status = "NotifyJobCompleted";
         await f.Get<IMediator>().Publish(new PrintModelStatusChangedEvent(print));
         Assert.Contains(Fulfillment.Statuses.Completed, await Admin("posts", _ => true));
+    }
+
+    [Fact]
+    public async Task Printer_list_change_connects_the_devices_once()
+    {
+        var before = f.Capabilities.Calls.Count(c => c == "GetDevices");
+        await f.Get<IMediator>().Publish(new PrinterListChangedEvent([]));
+        Assert.Equal(before + 1, f.Capabilities.Calls.Count(c => c == "GetDevices"));
     }
 
     [Fact]

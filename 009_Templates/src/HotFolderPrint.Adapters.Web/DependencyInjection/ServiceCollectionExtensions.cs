@@ -26,8 +26,11 @@ public static class ServiceCollectionExtensions
     /// </summary>
     public static IServiceCollection AddWebAdapter(this IServiceCollection services, Uri serviceUri)
     {
-        // The handlers here, also when this assembly is not loaded yet when AddApplication scans.
-        services.AddMediatR(config => config.RegisterServicesFromAssembly(typeof(ServiceCollectionExtensions).Assembly));
+        // The handlers here, unless AddApplication's scan of the loaded assemblies took them already.
+        if (services.All(x => x.ImplementationType?.Assembly != typeof(ServiceCollectionExtensions).Assembly))
+        {
+            services.AddMediatR(config => config.RegisterServicesFromAssembly(typeof(ServiceCollectionExtensions).Assembly));
+        }
 
         services.AddHttpClient<IHttpClientRepository, HttpClientRepository>(x => x.BaseAddress = serviceUri);
         services.AddTransient<ITemplatesRepository, TemplatesRepository>();
