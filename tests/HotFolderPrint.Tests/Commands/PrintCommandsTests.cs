@@ -120,17 +120,19 @@ public sealed class PrintCommandsTests : IAsyncLifetime
     private static bool Red(string page, int x) => File.ReadAllBytes(page).AsSpan()[^(620 * 1844 * 3)..].Slice(x * 3, 3) is [> 200, < 50, < 50]; // middle row
 
     [Fact]
-    public async Task Print_simplex_prints_with_the_border_of_its_orientation_and_archives_unknown_sizes_are_refused()
+    public async Task Print_simplex_prints_with_the_border_of_its_orientation_and_archives_it_so_unknown_sizes_are_refused()
     {
         var s = await Get<IApplicationSettingsRepository>().GetAsync();
-        s.ArchiveImages = true;
+        (s.ArchiveImages, s.ArchiveBorderImages) = (true, true);
         await Send(new SetApplicationSettingsCommand(s));
         await Send(new SelectBorderGroupCommand((await Get<IBorderRepository>().ListGroupsAsync("s4x6")).Single(g => g.Name == "Classic")));
         var photo = Jpeg("simplex.jpg", 600, 900);
         var (pages, metrics) = await Printed(() => Send(new PrintSimplexCommand(photo, "s4x6", 2, InputSource.UI, "STANDIN1")));
         Assert.Equal(("NotifyJobCompleted", "s4x6", "UI", "s4x6_Classic_v.png"), (metrics.PrintStatus, metrics.PrintSize, metrics.InputSource, metrics.Border));
         Assert.StartsWith("# qty=2 ", Comment(Assert.Single(pages)));
-        Assert.True(File.Exists($"{_dir}/Archives/s4x6/simplex.jpg"));
+        using (var archived = Get<IImageFactory>().Create($"{_dir}/Archives/s4x6/simplex.jpg", PixelFormat.Rgb24)) // as printed: the border on it
+            Assert.Equal((1240, 1844, false, true), (archived.Width, archived.Height, archived.GetImageData(PixelFormat.Rgb24) is [> 200, < 50, < 50, ..],
+                archived.GetImageData(PixelFormat.Rgb24).AsSpan(3 * (922 * 1240 + 620), 3) is [> 200, < 50, < 50]));
 
         Assert.False(await Send(new PrintSimplexCommand(photo, "s8x10", 1, InputSource.UI, "STANDIN1")));
         await Send(new PrintDuplexCommand(photo, null, "s8x12_Duplex", 1, InputSource.UI, "STANDIN1", 0, 0));

@@ -49,7 +49,8 @@ public class PrintJobModel
     public IImage ImageBack { get; set; }
 
     /// <summary>
-    /// Load the image cropped to width x height with the job's colour settings, rotation and border
+    /// Load the image cropped to width x height with the job's colour settings, rotation and border; archived as printed
+    /// when ArchiveImageDirectory is set
     /// </summary>
     public IImage LoadImage(IImageService imageService, string file, int width, int height, bool reverse)
     {
@@ -78,6 +79,13 @@ public class PrintJobModel
         if (!back)
         {
             imageService.AddBorder(image, TemplateFilename, 0);
+        }
+
+        if (!string.IsNullOrEmpty(ArchiveImageDirectory))
+        {
+            string archiveFile = Path.Combine(ArchiveImageDirectory, Path.GetFileName(file));
+            if (Path.GetExtension(file).Equals(".png", StringComparison.OrdinalIgnoreCase)) image.SaveAsPng(archiveFile);
+            else image.SaveAsJpeg(archiveFile);
         }
 
         return image;
