@@ -11,7 +11,12 @@
  *                         remaining = prints left on the media, status = GetStatus code (0 idle, 1 printing,
  *                         1000 cover open, 1100 paper end, 1200 ribbon end, 1300 paper jam ... 2900)
  *                         default "20:150:400:0" (one DS620 with 4x6 media, 400 prints left, idle);
- *                         serial numbers are STANDIN1, STANDIN2 ...
+ *                         serial numbers are STANDIN1, STANDIN2 ... (by position)
+ *   LITEPRINT_PRINTERS_FILE  when set, a file holding printers in the same form, read again each time the
+ *                         device list is asked for (about every second): editing it plugs printers in, unplugs
+ *                         them or changes their media and status while the program runs; a printer keeps its
+ *                         counters while its line stays the same; no file, no printers. LITEPRINT_PRINTERS is
+ *                         then not used
  *   LITEPRINT_OUTPUT_DIR  folder for the received pages (read at each page), default /tmp/liteprint-pages;
  *                         each page is <serial>-<pid>-<n>.ppm (colour image of the C, M, Y planes, the
  *                         settings it was sent with in a comment line)
@@ -31,29 +36,48 @@ typedef struct {
 } printer_t;
 
 static printer_t printers[MAX_PRINTERS];
+static char lines[MAX_PRINTERS][64];
 static int printer_count = -1;
 static int pages;
 
+/* takes the printers of spec; a printer whose line is unchanged keeps its state */
+static void load(const char *text)
+{
+    char spec[512];
+    snprintf(spec, sizeof spec, "%s", text);
+    int count = 0;
+    for (char *save, *p = strtok_r(spec, ";\n", &save); p && count < MAX_PRINTERS; p = strtok_r(NULL, ";\n", &save)) {
+        printer_t *pr = &printers[count], next = {0};
+        if (sscanf(p, "%d:%d:%d:%d", &next.type, &next.media, &next.remaining, &next.status) < 1) continue;
+        if (count < printer_count && strcmp(lines[count], p) == 0) { count++; continue; }
+        *pr = next;
+        pr->qty = 1;
+        snprintf(pr->serial, sizeof pr->serial, "STANDIN%d", count + 1);
+        snprintf(lines[count], sizeof lines[count], "%s", p);
+        count++;
+    }
+    printer_count = count;
+}
+
 static void init(void)
 {
+    const char *file = getenv("LITEPRINT_PRINTERS_FILE");
+    if (file && *file) {
+        static char last[512];
+        char text[512] = "";
+        FILE *f = fopen(file, "r");
+        if (f) { text[fread(text, 1, sizeof text - 1, f)] = 0; fclose(f); }
+        if (printer_count < 0 || strcmp(text, last) != 0) { snprintf(last, sizeof last, "%s", text); load(text); }
+        return;
+    }
     if (printer_count >= 0) return;
     const char *env = getenv("LITEPRINT_PRINTERS");
-    char spec[512];
-    snprintf(spec, sizeof spec, "%s", env && *env ? env : "20:150:400:0");
-    printer_count = 0;
-    for (char *save, *p = strtok_r(spec, ";", &save); p && printer_count < MAX_PRINTERS; p = strtok_r(NULL, ";", &save)) {
-        printer_t *pr = &printers[printer_count];
-        memset(pr, 0, sizeof *pr);
-        if (sscanf(p, "%d:%d:%d:%d", &pr->type, &pr->media, &pr->remaining, &pr->status) < 1) continue;
-        pr->qty = 1;
-        snprintf(pr->serial, sizeof pr->serial, "STANDIN%d", printer_count + 1);
-        printer_count++;
-    }
+    load(env && *env ? env : "20:150:400:0");
 }
 
 static printer_t *get(int device)
 {
-    init();
+    if (printer_count < 0) init();
     return device >= 0 && device < printer_count ? &printers[device] : NULL;
 }
 

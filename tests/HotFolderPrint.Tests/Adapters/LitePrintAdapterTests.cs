@@ -55,6 +55,7 @@ public sealed class LitePrintAdapterTests : IAsyncLifetime
 
     public async Task DisposeAsync()
     {
+        StandInPrinters.Set(StandInPrinters.Default);
         foreach (var service in _sp.GetServices<IHostedService>()) await service.StopAsync(default);
         await Task.Delay(500); // handlers under way
         await _sp.DisposeAsync();
@@ -89,6 +90,27 @@ public sealed class LitePrintAdapterTests : IAsyncLifetime
         Assert.Equal(("DS620", "STANDIN1", "STATUS_OK"), (printer.Name, printer.SerialNumber, printer.Status));
         var log = $"{_dir}/Logs/printer_status.txt";
         Assert.Contains("STANDIN1", await Until(async () => File.Exists(log) ? await File.ReadAllTextAsync(log) : null));
+    }
+
+    [Fact]
+    public async Task Printers_plugged_in_changed_and_unplugged_are_followed_by_the_list_and_the_hot_folder()
+    {
+        await HotFolder();
+        PrinterModel Listed(List<PrinterModel> printers, string serialNumber) => printers.Single(x => x.SerialNumber == serialNumber);
+        Task<List<PrinterModel>> Until(Func<List<PrinterModel>, bool> ok) => LitePrintAdapterTests.Until(async () =>
+            await Get<PrintersListService>().Printers.FirstAsync() is var p && p.Count == 2 && ok(p) ? p : null);
+
+        StandInPrinters.Set($"{StandInPrinters.Default};40:510:100:0");
+        Assert.Equal("STATUS_OK", Listed(await Until(_ => true), "STANDIN2").Status);
+        await LitePrintAdapterTests.Until(() => Task.FromResult(Directory.Exists($"{_dir}/hot/s8x12_Duplex/DS820DX")));
+
+        StandInPrinters.Set("20:150:400:1100;40:510:100:0"); // paper end
+        await Until(p => Listed(p, "STANDIN1").Status == "STATUS_PAPEROUT");
+
+        StandInPrinters.Set(StandInPrinters.Default); // the DS820DX unplugged: listed offline, its folders gone
+        await Until(p => Listed(p, "STANDIN2").Status == "STATUS_OFFLINE" && Listed(p, "STANDIN1").Status == "STATUS_OK");
+        await LitePrintAdapterTests.Until(() => Task.FromResult(!Directory.Exists($"{_dir}/hot/s8x12_Duplex")));
+        Assert.True(Directory.Exists($"{_dir}/hot/s4x6/DS620"));
     }
 
     [Fact]

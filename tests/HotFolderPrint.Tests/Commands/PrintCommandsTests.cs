@@ -80,6 +80,7 @@ public sealed class PrintCommandsTests : IAsyncLifetime
 
     public async Task DisposeAsync()
     {
+        StandInPrinters.Set(StandInPrinters.Default);
         foreach (var service in _sp.GetServices<IHostedService>()) await service.StopAsync(default);
         await Task.Delay(500); // handlers under way
         _scope.Dispose();
@@ -96,13 +97,13 @@ public sealed class PrintCommandsTests : IAsyncLifetime
 
     private T Lite<T>(string field) => (T)typeof(LitePrintService).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Get<ILitePrintService>())!;
     private static string Out => Environment.GetEnvironmentVariable("LITEPRINT_OUTPUT_DIR") ?? "/tmp/liteprint-pages";
-    private static string[] Pages() => Directory.Exists(Out) ? Directory.GetFiles(Out, $"STANDIN1-{Environment.ProcessId}-*") : [];
+    private static string[] Pages() => Directory.Exists(Out) ? Directory.GetFiles(Out, $"STANDIN*-{Environment.ProcessId}-*") : [];
 
-    // a red w x h jpeg
-    private string Jpeg(string name, int w = 900, int h = 600)
+    // a red (or bgr) w x h jpeg
+    private string Jpeg(string name, int w = 900, int h = 600, byte[]? bgr = null)
     {
         var file = Path.Combine(Directory.CreateDirectory($"{_dir}/in").FullName, name);
-        using var image = Get<IImageFactory>().Create(Enumerable.Repeat<byte[]>([0, 0, 255], w * h).SelectMany(x => x).ToArray(), w, h, PixelFormat.Bgr24);
+        using var image = Get<IImageFactory>().Create(Enumerable.Repeat(bgr ?? [0, 0, 255], w * h).SelectMany(x => x).ToArray(), w, h, PixelFormat.Bgr24);
         image.SaveAsJpeg(file);
         return file;
     }
@@ -113,11 +114,24 @@ public sealed class PrintCommandsTests : IAsyncLifetime
         var (before, records) = (Pages(), (await Get<IMetricsRepository>().FetchAsync(99)).Count);
         await send();
         var metrics = await Until(async () => (await Get<IMetricsRepository>().FetchAsync(99)).Skip(records).LastOrDefault());
-        return (Pages().Except(before).Order().ToArray(), metrics);
+        return (Pages().Except(before).OrderBy(x => int.Parse(Path.GetFileNameWithoutExtension(x).Split('-')[^1])).ToArray(), metrics);
     }
 
     private static string Comment(string page) => File.ReadLines(page).ElementAt(1);
     private static bool Red(string page, int x) => File.ReadAllBytes(page).AsSpan()[^(620 * 1844 * 3)..].Slice(x * 3, 3) is [> 200, < 50, < 50]; // middle row
+
+    [Fact]
+    public async Task Print_duplex_on_a_DS820DX_sends_the_front_then_the_back()
+    {
+        StandInPrinters.Set($"{StandInPrinters.Default};40:510:100:0");
+        await Until(() => Task.FromResult(Lite<List<PrinterSettingsModel>?>("_printerSettingsModels")?.Count == 2));
+        var (front, back) = (Jpeg("card_front.jpg", 800, 1200), Jpeg("card_back.jpg", 800, 1200, [255, 0, 0]));
+        var (pages, metrics) = await Printed(() => Send(new PrintDuplexCommand(front, back, "s8x12_Duplex", 1, InputSource.UI, "STANDIN2", 0, 0)));
+        Assert.Equal(("NotifyJobCompleted", "s8x12_Duplex"), (metrics.PrintStatus, metrics.PrintSize));
+        Assert.Equal(2, pages.Length);
+        Assert.True(pages.All(p => p.Contains("STANDIN2-") && File.ReadLines(p).ElementAt(2) == "2436 3636"));
+        Assert.True(File.ReadAllBytes(pages[0])[^3..] is [> 200, < 50, < 50] && File.ReadAllBytes(pages[1])[^3..] is [< 50, < 50, > 200]); // red front, blue back
+    }
 
     [Fact]
     public async Task Print_simplex_prints_with_the_border_of_its_orientation_and_archives_it_so_unknown_sizes_are_refused()

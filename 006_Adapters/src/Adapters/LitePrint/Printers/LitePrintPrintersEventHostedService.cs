@@ -60,13 +60,14 @@ internal sealed class LitePrintPrintersEventHostedService : IHostedService
             await mediator.Publish(new PrinterListChangedEvent(printers));
         }
 
-        //update printer settings when a printer is found or the paper type changed
+        //update printer settings when a printer is found, goes offline or comes back, or the paper type changed
         foreach (var printer in printers)
         {
             var printerDirectory = printersList
                                     .FirstOrDefault(x => x.SerialNumber == printer.SerialNumber);
 
-            if (printerDirectory == null || printer.PaperTypeValue != printerDirectory.PaperTypeValue)
+            if (printerDirectory == null || printer.PaperTypeValue != printerDirectory.PaperTypeValue
+                || (printer.Status == nameof(PrinterStatus.STATUS_OFFLINE)) != (printerDirectory.Status == nameof(PrinterStatus.STATUS_OFFLINE)))
             {
                 await mediator.Send(new UpdatePrinterSettingsCommand());
                 return;
