@@ -14,9 +14,8 @@
  *                         serial numbers are STANDIN1, STANDIN2 ... (by position)
  *   LITEPRINT_PRINTERS_FILE  when set, a file holding printers in the same form, read again each time the
  *                         device list is asked for (about every second): editing it plugs printers in, unplugs
- *                         them or changes their media and status while the program runs; a printer keeps its
- *                         counters while its line stays the same; no file, no printers. LITEPRINT_PRINTERS is
- *                         then not used
+ *                         them or changes their media and status while the program runs (a change starts the
+ *                         printers afresh); no file, no printers. LITEPRINT_PRINTERS is then not used
  *   LITEPRINT_OUTPUT_DIR  folder for the received pages (read at each page), default /tmp/liteprint-pages;
  *                         each page is <serial>-<pid>-<n>.ppm (colour image of the C, M, Y planes, the
  *                         settings it was sent with in a comment line)
@@ -36,24 +35,21 @@ typedef struct {
 } printer_t;
 
 static printer_t printers[MAX_PRINTERS];
-static char lines[MAX_PRINTERS][64];
 static int printer_count = -1;
 static int pages;
 
-/* takes the printers of spec; a printer whose line is unchanged keeps its state */
+/* takes the printers of text */
 static void load(const char *text)
 {
     char spec[512];
     snprintf(spec, sizeof spec, "%s", text);
     int count = 0;
     for (char *save, *p = strtok_r(spec, ";\n", &save); p && count < MAX_PRINTERS; p = strtok_r(NULL, ";\n", &save)) {
-        printer_t *pr = &printers[count], next = {0};
-        if (sscanf(p, "%d:%d:%d:%d", &next.type, &next.media, &next.remaining, &next.status) < 1) continue;
-        if (count < printer_count && strcmp(lines[count], p) == 0) { count++; continue; }
-        *pr = next;
+        printer_t *pr = &printers[count];
+        memset(pr, 0, sizeof *pr);
+        if (sscanf(p, "%d:%d:%d:%d", &pr->type, &pr->media, &pr->remaining, &pr->status) < 1) continue;
         pr->qty = 1;
         snprintf(pr->serial, sizeof pr->serial, "STANDIN%d", count + 1);
-        snprintf(lines[count], sizeof lines[count], "%s", p);
         count++;
     }
     printer_count = count;

@@ -134,7 +134,7 @@ public sealed class PrintCommandsTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Print_simplex_prints_with_the_border_of_its_orientation_and_archives_it_so_unknown_sizes_are_refused()
+    public async Task Print_simplex_prints_with_the_border_of_its_orientation_and_archives_it_as_printed_unknown_sizes_are_refused()
     {
         var s = await Get<IApplicationSettingsRepository>().GetAsync();
         (s.ArchiveImages, s.ArchiveBorderImages) = (true, true);

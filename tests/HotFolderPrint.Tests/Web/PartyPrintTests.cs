@@ -60,12 +60,12 @@ public sealed class PartyPrintFixture : IAsyncLifetime
         listener.Stop();
 
         PrinterCapabilitiesModel? caps = null;
-        Capabilities = Fake<IPrinterCapabilitiesRepository>.Make((m, a) => m.Name switch
+        (var capabilities, Capabilities) = Fake<IPrinterCapabilitiesRepository>.Make((m, a) => m.Name switch
         {
             "GetDevices" => new List<Device> { new("1", "SN1", "PC", "1", 1, "DS620", "DS620", 1, 1, 0, "Ready", 0, null, null, null, null) },
             "UpdateCapabilities" => caps = new() { SerialNumber = (string)a[0], PrintSize = (string)a[1], Connected = (bool?)a[4] ?? caps.Connected },
             _ => caps?.Connected == true ? caps : null
-        }).Fake;
+        });
         Sp = Sqlite.SqliteAdapterTests.Build(Dir, s => s.RemoveAll<IHostedService>().AddIxvonoImages(ImageWrapper.ImageMagick, ServiceLifetime.Transient)
             .AddHotFolderPrintWeb(uri, 1).AddWebAdapter(uri).AddSingleton(Fake<IPhotostripService>.Make().Proxy)
             .AddSingleton(Fake<IXVONO.Pi.DeviceInfo.IDeviceInfoService>.Make((_, _) => "test").Proxy)
@@ -73,7 +73,7 @@ public sealed class PartyPrintFixture : IAsyncLifetime
             .AddSingleton(Fake<IPrintRepository>.Make((_, a) => { if (a is [PrintModel p]) Prints.Add(p); return null; }).Proxy)
             .AddSingleton(Fake<IPrintersRepository>.Make((m, _) => m.Name switch
                 { "GetPrinters" => new List<Printer>(), "GetAvailablePrintSizes" => new List<PrinterPrintSize>(), "GetTemplateDefaultPrintSize" => "s4x6", _ => null }).Proxy)
-            .AddSingleton((IPrinterCapabilitiesRepository)(object)Capabilities));
+            .AddSingleton(capabilities));
         Directory.CreateDirectory($"{Dir}/Templates"); // CreateLocalFoldersStartupTask's part (004)
         foreach (var hosted in Sp.GetServices<IHostedService>()) await hosted.StartAsync(default);
 
