@@ -32,7 +32,7 @@ internal class DownloadPhotoRepository : IDownloadPhotoRepository
         {
             try
             {
-                var stream = await _hotFolderPrintWeb.Photos.GetFullAsync(externalId);
+                using var stream = await _hotFolderPrintWeb.Photos.GetFullAsync(externalId);
 
                 if (stream == null)
                 {

@@ -75,6 +75,11 @@ internal class TemplatesRepository : ITemplatesRepository
             if (!File.Exists(filename) && !string.IsNullOrEmpty(templateDefinition.SourceUri))
             {
                 available = await _httpClientRepository.DownloadAsync(templateDefinition.SourceUri, filename);
+
+                if (!available)
+                {
+                    File.Delete(filename);
+                }
             }
 
             if (File.Exists(filename))

@@ -65,6 +65,19 @@ public class ApplicationTests
     }
 
     [Fact]
+    public async Task Known_printer_with_new_media_that_has_no_defaults_is_reported()
+    {
+        var notifier = Fake<IUiNotifier>.Make();
+        var sp = Build(s => s.AddSingleton(notifier.Proxy)
+            .AddSingleton(Fake<IPrinterSettingsRepository>.Make((m, _) => m.Name == "GetPrinterSettingsAsync"
+                ? new PrinterSettings("S1", "DS620", "DS620", "", "", false, "", false, false, "150", []) : null).Proxy)
+            .AddSingleton(Fake<IPrintersConfigurationRepository>.Make((_, _) => throw new InvalidOperationException("Defaults could not be loaded.")).Proxy));
+
+        await sp.GetRequiredService<IMediator>().Publish(new PrinterAddedEvent(new Printer(1, "S1", "DS620", "DS620", "OK", 0, 0, "", "999", "", "", 0, 0, "", null)));
+        Assert.Equal(["NotifyError"], notifier.Fake.Calls);
+    }
+
+    [Fact]
     public async Task Border_select_unselect_delete_update_the_state()
     {
         var sp = Build(s => s.AddSingleton(Fake<IBorderRepository>.Make().Proxy));

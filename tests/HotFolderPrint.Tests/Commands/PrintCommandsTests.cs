@@ -223,6 +223,7 @@ public sealed class PrintCommandsTests : IAsyncLifetime
         await Get<IPartyPrintSettingsRepository>().UpdateSettingsAsync(true, $"{_dir}/up");
         Assert.False(await Send(new ValidateHotfolderPrintDirectoryCommand($"{_dir}/up/hot")));
         Assert.True(await Send(new ValidateHotfolderPrintDirectoryCommand($"{_dir}/hot")));
+        Assert.True(await Send(new ValidateHotfolderPrintDirectoryCommand($"{_dir}/u"))); // a sibling, not the upload folder's parent
 
         File.Copy(Jpeg("left.jpg", 9, 6), $"{_dir}/hot/left.jpg");
         Assert.False(await Send(new ValidateDeleteHotFolderPrintCommand()));

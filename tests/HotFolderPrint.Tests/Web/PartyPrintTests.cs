@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO.Pipelines;
 using System.Net;
 using System.Net.Http.Json;
 using System.Net.Sockets;
@@ -6,16 +7,20 @@ using System.Text.Json.Nodes;
 using HotFolderPrint.Adapters.Web;
 using HotFolderPrint.Adapters.Web.DependencyInjection;
 using HotFolderPrint.Application;
+using HotFolderPrint.Application.FileSystem;
 using HotFolderPrint.Application.Images;
 using HotFolderPrint.Application.Metrics.UseCases.Add;
 using HotFolderPrint.Application.Metrics.UseCases.Upload;
 using HotFolderPrint.Application.PartyPrint.PrinterCapabilities;
 using HotFolderPrint.Application.PartyPrint.Settings;
+using HotFolderPrint.Application.PartyPrint.Templates;
 using HotFolderPrint.Application.Print;
 using HotFolderPrint.Application.Printers;
 using HotFolderPrint.Application.Printers.Repositories;
 using HotFolderPrint.Application.Printers.UseCases.PrinterStatusChanged;
 using HotFolderPrint.Tests.Application;
+using HotFolderPrint.Web.Api;
+using HotFolderPrint.Web.Api.V3_0.Clients;
 using HotFolderPrint.Web.Api.V3_0.DependencyInjection;
 using HotFolderPrint.Web.Common.Models;
 using IXVONO.Images;
@@ -121,6 +126,38 @@ public sealed class PartyPrintTests(PartyPrintFixture f) : IClassFixture<PartyPr
         print.Status = "NotifyJobCompleted";
         await f.Get<IMediator>().Publish(new PrintModelStatusChangedEvent(print));
         Assert.Contains(Fulfillment.Statuses.Completed, await Admin("posts", _ => true));
+    }
+
+    [Fact]
+    public async Task Template_download_broken_midway_is_not_kept_and_is_fetched_again()
+    {
+        var uri = f.Http.BaseAddress!;
+        var broken = new ServiceCollection().AddLogging().AddHotFolderPrintWeb(uri, 1).AddWebAdapter(uri)
+            .AddSingleton(f.Get<IPartyPrintSettingsRepository>()).AddSingleton(f.Get<IFileSystemRepository>());
+        broken.AddHttpClient(nameof(IHttpClientRepository)).ConfigurePrimaryHttpMessageHandler(() => new BreaksMidway());
+        Assert.Null(await broken.BuildServiceProvider().GetRequiredService<ITemplatesRepository>().GetAsync("s8x8", Template.Orientations.Square));
+
+        using var image = f.Get<IImageFactory>().Create((await f.Get<ITemplatesRepository>().GetAsync("s8x8", Template.Orientations.Square))!);
+        Assert.Equal(image.Width, image.Height);
+    }
+
+    // A download whose connection is lost after its first bytes
+    private sealed class BreaksMidway : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var pipe = new Pipe();
+            pipe.Writer.WriteAsync(new byte[100]).AsTask().Wait();
+            pipe.Writer.Complete(new IOException("connection lost"));
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StreamContent(pipe.Reader.AsStream()) });
+        }
+    }
+
+    [Fact]
+    public async Task Messages_connection_gives_up_when_the_reconnect_policy_says_stop()
+    {
+        var messages = new MessagingClient("http://127.0.0.1:9/hubs/messages", Fake<IReconnectPolicy>.Make().Proxy);
+        await Assert.ThrowsAsync<HttpRequestException>(() => messages.InitializeAsync((_, _) => { }).WaitAsync(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]

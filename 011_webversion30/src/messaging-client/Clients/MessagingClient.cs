@@ -113,6 +113,10 @@ namespace HotFolderPrint.Web.Api.Clients
                     retryContext.PreviousRetryCount += 1;
                     retryContext.ElapsedTime += delay.Value;
                 }
+                else
+                {
+                    throw;
+                }
 
                 await EnsureConnectionEstablishedAsync(retryContext);
             }

@@ -136,6 +136,10 @@ public sealed class MessagingClient
                 retryContext.PreviousRetryCount += 1;
                 retryContext.ElapsedTime += delay.Value;
             }
+            else
+            {
+                throw;
+            }
 
             await EnsureConnectionEstablishedAsync(retryContext);
         }

@@ -59,8 +59,16 @@ internal sealed class PrinterAddedSetPrinterSettingsHandler : INotificationHandl
 				}
 				else
 				{
-					var defaultSettings = await _defaultSettings.GetDefaultPrinterSettingsAsync(notification.Printer.PrinterModel, notification.Printer.PrinterType, notification.Printer.MediaTypeValue, notification.Printer.SerialNumber);
-					await _settings.UpdateMediaTypeAsync(notification.Printer.SerialNumber, notification.Printer.MediaTypeValue, defaultSettings.IcmFile);
+					try
+					{
+						var defaultSettings = await _defaultSettings.GetDefaultPrinterSettingsAsync(notification.Printer.PrinterModel, notification.Printer.PrinterType, notification.Printer.MediaTypeValue, notification.Printer.SerialNumber);
+						await _settings.UpdateMediaTypeAsync(notification.Printer.SerialNumber, notification.Printer.MediaTypeValue, defaultSettings.IcmFile);
+					}
+					catch (InvalidOperationException)
+					{
+						_logger.LogError("Could not load printer defaults", []);
+						_uiNotifier.NotifyError("PrinterDefaultsError", [notification.Printer.PrinterType]);
+					}
 				}
 			}
 		}

@@ -21,9 +21,13 @@ namespace HotFolderPrint.Application.Settings.UseCases.ValidateHotfolderPrintDir
                 return true;
             }
 
-            if (partyprintSettingsModel.UploadFolder == request.HotfolderPrintDirectory ||
-                partyprintSettingsModel.UploadFolder.Contains(request.HotfolderPrintDirectory) ||
-                request.HotfolderPrintDirectory.Contains(partyprintSettingsModel.UploadFolder))
+            // Compared as folders: a sibling whose name only starts with the other's is no overlap
+            var uploadFolder = Path.TrimEndingDirectorySeparator(partyprintSettingsModel.UploadFolder) + Path.DirectorySeparatorChar;
+            var hotfolderPrintDirectory = Path.TrimEndingDirectorySeparator(request.HotfolderPrintDirectory) + Path.DirectorySeparatorChar;
+
+            if (uploadFolder == hotfolderPrintDirectory ||
+                uploadFolder.StartsWith(hotfolderPrintDirectory, StringComparison.Ordinal) ||
+                hotfolderPrintDirectory.StartsWith(uploadFolder, StringComparison.Ordinal))
             {
                 return false;
             }

@@ -49,6 +49,6 @@ internal class PrintBorderCommandHandler : IRequestHandler<PrintBorderCommand, s
 
 		# endregion Get Image Orientation For Print Job
 
-		return await _mediator.Send(new GetBorderCommand(request.PrintSize, imageOrientation), CancellationToken.None);
+		return await _mediator.Send(new GetBorderCommand(request.PrintSize, imageOrientation), cancellationToken);
 	}
 }

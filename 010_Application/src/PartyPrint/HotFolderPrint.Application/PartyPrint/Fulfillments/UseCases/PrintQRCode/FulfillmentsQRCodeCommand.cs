@@ -57,7 +57,7 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.PrintQRCod
                 using var imageQrcode = _imageFactory.Create(new MemoryStream(GenerateQrcode(request.AccessUri, size)), IXVONO.Images.PixelFormat.Bgr24);
                 // Shrink the QR code if it is larger than the template area
                 if (imageQrcode.Width > archivedTemplate.ImageWidth || imageQrcode.Height > archivedTemplate.ImageHeight)
-                    imageQrcode.Resize(Math.Max(archivedTemplate.ImageWidth, archivedTemplate.ImageHeight));
+                    imageQrcode.Resize(Math.Min(archivedTemplate.ImageWidth, archivedTemplate.ImageHeight));
                 using var imageTemplate = _imageFactory.Create(archivedTemplate.TemplateFilename, IXVONO.Images.PixelFormat.Bgr24);
                 imageTemplate.DrawImage(imageQrcode, archivedTemplate.ImageX, archivedTemplate.ImageY);
                 var filename = _fileSystemRepository.GetLocalFilePath("Images", $"qrcode-{DateTime.Now.Ticks}.jpg");
