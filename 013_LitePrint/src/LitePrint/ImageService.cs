@@ -375,8 +375,8 @@ namespace LitePrint
             break;
         }
 
-        if ((image.Width > image.Height && template.Width < image.Height) ||
-            (image.Width < image.Height && template.Width > image.Height))
+        if ((image.Width > image.Height && template.Width < template.Height) ||
+            (image.Width < image.Height && template.Width > template.Height))
         {
           template.Rotate(90);
         }

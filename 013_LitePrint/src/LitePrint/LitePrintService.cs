@@ -736,7 +736,7 @@ namespace LitePrint
                 printerSettingsModel = _printerSettingsModels.FirstOrDefault(x => x.SerialNumber == serialnumber);
             }
 
-            IcmModel icmModel = _icmModels.FirstOrDefault(x => x.PrinterTypes == printerTypes && x.MediaTypes == mediaTypes);
+            IcmModel icmModel = _icmModels?.FirstOrDefault(x => x.PrinterTypes == printerTypes && x.MediaTypes == mediaTypes);
 
             if (icmModel != null)
             {

@@ -1901,10 +1901,19 @@ namespace LitePrint
 
                 for (int i = 0; i < printJobModel.Copies; ++i)
                 {
-                    while (GetFreeBufferCount(device) < 1)
+                    if (!WaitForFreeBuffer(device, 1))
                     {
-                        Thread.Sleep(5000);
-                        continue;
+                        printJobModel.Status = ImageStatus.Failed;
+                        FreeHandles(iccsHandles.ToList());
+                        FreeHandles(imageHandles.ToList());
+                        ReturnShare(byteArrays.ToList());
+
+                        foreach (List<byte[]> value1 in panoramaParts.Values)
+                        {
+                            ReturnShare(value1);
+                        }
+
+                        return false;
                     }
 
                     resetFlag = _processor.NativeGetMediaCounter(device);
@@ -1963,7 +1972,7 @@ namespace LitePrint
 
         private GCHandle GetWcharString(string value)
         {
-            byte[] binaryData = System.Text.Encoding.UTF32.GetBytes(value);
+            byte[] binaryData = System.Text.Encoding.UTF32.GetBytes(value + "\0");
             return GCHandle.Alloc(binaryData, GCHandleType.Pinned);
         }
 
@@ -2003,11 +2012,9 @@ namespace LitePrint
         private void SendPanorama(List<byte[]> data, int device, PrinterTypes printerTypes, int index, PrintJobModel printJobModel,
             PrintSizeModel printSizeModel, int size)
         {
-            int bufferCount = GetFreeBufferCount(device);
-            while (bufferCount < 1)
+            if (!WaitForFreeBuffer(device, 1))
             {
-                Thread.Sleep(100);
-                bufferCount = GetFreeBufferCount(device);
+                throw new InvalidOperationException("Printer error while sending the panorama");
             }
 
             var handles = GetImageHandles(data);

@@ -32,9 +32,9 @@ public class LitePrintTests
         return dir;
     }
 
-    private static ServiceProvider Provider()
+    private static ServiceProvider Provider(string? res = null)
     {
-        ResourceFileExt.SetResourceDirectory(Res);
+        ResourceFileExt.SetResourceDirectory(res ?? Res);
         return new ServiceCollection().AddSingleton(typeof(ILogger<>), typeof(NullLogger<>)).AddLitePrintService().BuildServiceProvider();
     }
 
@@ -90,5 +90,52 @@ public class LitePrintTests
 
         Assert.Equal(ImageStatus.Failed, job.Status);
         Assert.False(litePrint.IsPrinting());
+    }
+
+    [Fact]
+    public void A_job_is_sent_when_the_icm_configuration_file_is_missing()
+    {
+        var res = Unpack();
+        File.Delete(Path.Combine(res, "Res", "ICM", "IcmConfigurations.json"));
+        using var provider = Provider(res);
+        var litePrint = provider.GetRequiredService<ILitePrintService>();
+        litePrint.GetPrintSizes();
+        var photo = Path.Combine(res, "photo.jpg");
+        using (var image = provider.GetRequiredService<IImageFactory>().Create(600, 400))
+        {
+            image.SaveAsJpeg(photo);
+        }
+
+        var job = new PrintJobModel { Id = "no-icm", PrintSize = "s4x6", ImageFilename = photo };
+        litePrint.Print(job);
+        litePrint.StartPrinting();
+
+        Assert.Equal(ImageStatus.NotifyJobCompleted, job.Status);
+    }
+
+    [Fact]
+    public void A_portrait_border_is_turned_to_fit_a_landscape_image()
+    {
+        using var provider = Provider();
+        var factory = provider.GetRequiredService<IImageFactory>();
+        // a 200x300 portrait border: an opaque black band 30 px high at its top, clear below
+        var pixels = new byte[200 * 300 * 4];
+        for (int i = 0; i < 200 * 30; i++)
+        {
+            pixels[i * 4 + 3] = 255;
+        }
+
+        var border = Path.Combine(Res, "portrait-border.png");
+        using (var template = factory.Create(pixels, 200, 300, PixelFormat.Bgra))
+        {
+            template.SaveAsPng(border);
+        }
+
+        using var image = factory.Create(300, 200); // white, landscape, the border's size swapped
+        provider.GetRequiredService<IImageService>().AddBorder(image, border, 0);
+
+        // turned a quarter clockwise, the band runs down the right side; stretched, it would lie across the top
+        var rgb = image.GetImageData(PixelFormat.Rgb);
+        Assert.Equal((255, 0), (rgb[(5 * 300 + 150) * 3], rgb[(100 * 300 + 295) * 3]));
     }
 }

@@ -805,7 +805,7 @@ namespace LitePrint
             {
                 for (int i = 0; i < repeat; i++)
                 {
-                    SendImageData(device, dataFronts, printSizeModel.PrintPanelFront.PrintDefinition.PrintWidth, printHeight);
+                    SendImageData(device, printJobModel, dataFronts, printSizeModel.PrintPanelFront.PrintDefinition.PrintWidth, printHeight);
                 }
             }
            
@@ -1025,7 +1025,7 @@ namespace LitePrint
                 _processor.NativeSetMediaSize(device, mediaFront);
                 for (int j = 0; j < repeat; j++)
                 {
-                    SendImageData(device, dataFronts, printSizeModel.PrintPanelFront.PrintDefinition.PrintWidth, printHeight);
+                    SendImageData(device, printJobModel, dataFronts, printSizeModel.PrintPanelFront.PrintDefinition.PrintWidth, printHeight);
                 }
                
                 _logger.LogInformation($"Sent Front {printJobModel.Id} ({i}/{copies}): {printJobModel.PrintSize} ({mediaFront})");
@@ -1035,7 +1035,7 @@ namespace LitePrint
                 _processor.NativeSetOvercoatFinish(device, (uint)printJobModel.OvercoatFinishType);
                 for (int j = 0; j < repeat; j++)
                 {
-                    SendImageData(device, dataBacks, printSizeModel.PrintPanelBack.PrintDefinition.PrintWidth, printHeight);
+                    SendImageData(device, printJobModel, dataBacks, printSizeModel.PrintPanelBack.PrintDefinition.PrintWidth, printHeight);
                 }
 
                 _logger.LogInformation($"Sent Back {printJobModel.Id} ({i}/{copies}): {printJobModel.PrintSize} ({mediaBack})");
@@ -1078,15 +1078,16 @@ namespace LitePrint
             return imageNeeded;
         }
 
-        private void SendImageData(int device, List<byte[]> images, int width, int height)
+        private void SendImageData(int device, PrintJobModel printJobModel, List<byte[]> images, int width, int height)
         {
             try
             {
                 foreach (var image in images)
                 {
-                    while (_processor.NativeGetFreeBuffer(device) < 1)
+                    if (!WaitForFreeBuffer(device, 1))
                     {
-                        Thread.Sleep(100);
+                        printJobModel.Status = ImageStatus.Failed;
+                        return;
                     }
 
                     _processor.NativeSendImageData(device, image, 0, 0, width, height);

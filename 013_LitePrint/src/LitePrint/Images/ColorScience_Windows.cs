@@ -66,7 +66,7 @@ namespace LitePrint.ColorScience
                 _sheActivation = _params.SHE_Activation;
                 SHE_Parameters = _params.SHE_Parameters;
                 _mceActivation = _params.MCE_Activation;
-                MCE_Parameters = _params.ACE_Parameters;
+                MCE_Parameters = _params.MCE_Parameters;
                 _lseActivation = _params.LSE_Activation;
                 LSE_Parameters = _params.LSE_Parameters;
                 _lnrActivation = _params.LNR_Activation;
