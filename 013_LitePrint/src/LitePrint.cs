@@ -157,6 +157,8 @@ namespace LitePrint
                                 Marshal.Copy(bmpData.Scan0, rawData, 0, length);
                                 bitmap.UnlockBits(bmpData);
 
+                                Marshal.DestroyStructure<tagPROFILE>(prfSRGBPtr);
+                                Marshal.DestroyStructure<tagPROFILE>(prfPGCPtr);
                                 Marshal.FreeHGlobal(prfSRGBPtr);    // free alloc with structure marshal data
                                 Marshal.FreeHGlobal(prfPGCPtr);     // free alloc with structure marshal data
 
@@ -238,6 +240,8 @@ namespace LitePrint
                                 IImage iccImage = BitmapAccess.GetImage(bmpData, _imageFactory);
                                 bitmap.UnlockBits(bmpData);
 
+                                Marshal.DestroyStructure<tagPROFILE>(prfSRGBPtr);
+                                Marshal.DestroyStructure<tagPROFILE>(prfPGCPtr);
                                 Marshal.FreeHGlobal(prfSRGBPtr);    // free alloc with structure marshal data
                                 Marshal.FreeHGlobal(prfPGCPtr);     // free alloc with structure marshal data
 

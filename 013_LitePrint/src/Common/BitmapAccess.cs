@@ -50,8 +50,14 @@ namespace LitePrint
       try
       {
         BitmapData bmd = Bmp.LockBits(new Rectangle(new Point(0, 0), Bmp.Size), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-        Marshal.Copy(BmpData, 0, bmd.Scan0, BmpData.Length);
-        Bmp.UnlockBits(bmd);
+        try
+        {
+          Marshal.Copy(BmpData, 0, bmd.Scan0, BmpData.Length);
+        }
+        finally
+        {
+          Bmp.UnlockBits(bmd);
+        }
       }
       catch
       {

@@ -609,6 +609,12 @@ namespace LitePrint
                 catch (Exception ex)
                 {
                     _logger.LogError($"PrintSystemUnix:Print() exception {ex}");
+                    foreach (PrintJobModel jobModel in printJobModels)
+                    {
+                        jobModel?.Image?.Dispose();
+                        jobModel?.ImageBack?.Dispose();
+                    }
+
                     UpdatePrintJobStatus(printJobModels, ImageStatus.Failed);
                     return false;
                 }

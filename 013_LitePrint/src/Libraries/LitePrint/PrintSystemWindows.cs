@@ -635,6 +635,12 @@ namespace LitePrint
                 catch (Exception ex)
                 {
                     _logger.LogError($"PrintSystemWindows:Print() exception {ex}");
+                    foreach (var printJob in printJobModels)
+                    {
+                        printJob?.Image?.Dispose();
+                        printJob?.ImageBack?.Dispose();
+                    }
+
                     UpdatePrintJobStatus(printJobModels, ImageStatus.Failed);
                     return false;
                 }
@@ -1225,8 +1231,9 @@ namespace LitePrint
                         return devs;
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    _logger.LogError($"PrintSystemWindows:GetPrinters() exception {ex}");
                 }
 
                 return null;

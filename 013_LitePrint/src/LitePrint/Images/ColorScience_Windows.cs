@@ -215,8 +215,8 @@ namespace LitePrint.ColorScience
 
                             if (result == 0)
                             {
-                                image.Dispose();
                                 var processedImage = BitmapAccess.GetImage(bitmapData, _imageFactory);
+                                image.Dispose();
                                 Marshal.FreeHGlobal(statisticsPtr);
                                 Marshal.FreeHGlobal(imageInfoPtr);
                                 Marshal.FreeHGlobal(iColPtr);

@@ -245,7 +245,7 @@ namespace LitePrint
     public static int GetPanoramicPanels(this string printSize)
     {
       PrintSize size;
-      Enum.TryParse(printSize, out size);
+      Enum.TryParse(printSize, true, out size);
       switch (size)
       {
         case PrintSize.s8x18:
@@ -269,7 +269,7 @@ namespace LitePrint
 
       command = command.Replace("\"", "\"\"");
 
-      var process = new Process()
+      using var process = new Process()
       {
         StartInfo = new ProcessStartInfo
         {
