@@ -42,7 +42,7 @@ namespace IXVONO.Images.ImageMagick
 
                     model.Orientation = (int)magickCodec.Orientation;
 
-                    if (model.Orientation == 6 || model.Orientation == 8)
+                    if (model.Orientation >= 5 && model.Orientation <= 8)
                     {
                         model.Width = (int)magickCodec.Height;
                         model.Height = (int)magickCodec.Width;

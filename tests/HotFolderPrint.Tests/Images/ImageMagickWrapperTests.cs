@@ -31,6 +31,20 @@ public class ImageMagickWrapperTests
     }
 
     [Fact]
+    public void Raw_rgb_buffers_read_one_byte_per_channel()
+    {
+        var factory = Provider().GetRequiredService<IImageFactory>();
+        byte[] rgb = [255, 0, 0, 0, 0, 255];
+        byte[] rgba = [255, 0, 0, 255, 0, 128, 0, 255];
+
+        using var img24 = factory.Create(rgb, 2, 1, PixelFormat.Rgb24);
+        using var img32 = factory.Create(rgba, 2, 1, PixelFormat.Rgb32);
+
+        Assert.Equal(rgb, img24.GetImageData(PixelFormat.Rgb24));
+        Assert.Equal(rgba, img32.GetImageData(PixelFormat.Rgb32));
+    }
+
+    [Fact]
     public void Saved_image_reads_back_through_info_service_and_base64()
     {
         using var provider = Provider();
