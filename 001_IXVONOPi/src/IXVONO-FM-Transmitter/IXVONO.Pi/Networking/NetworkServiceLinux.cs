@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace IXVONO.Pi.Networking
@@ -84,6 +85,7 @@ namespace IXVONO.Pi.Networking
                 return NetworkStatus.Failed;
             }
 
+            string ssidName = ssid;
             if (!string.IsNullOrEmpty(ssid))
             {
                 ssid = ssid.Replace("'", "'\\''");
@@ -108,7 +110,7 @@ namespace IXVONO.Pi.Networking
 
             string output = _processService.ProcessCommand($"sudo iwlist {adapter} scan | grep ESSID", "/bin/bash", true);
             if (!overwrite &&
-                !string.IsNullOrEmpty(output) && output.Contains($"ESSID:\"{ssid}\""))
+                !string.IsNullOrEmpty(output) && output.Contains($"ESSID:\"{ssidName}\""))
             {
                 _logger.LogInformation($"NetworkServiceLinux::SetHotspot() Found duplicate SSID {ssid}");
                 return NetworkStatus.DuplicateSsid;
@@ -253,7 +255,6 @@ namespace IXVONO.Pi.Networking
             {
                 //
                 // If there is only 1 item in the list, then the ssid was not found or empty
-                // If there are more than 2 items, then the SSID contains ":" within.
                 //
                 if (output.Count >= 2 &&
                     !string.IsNullOrEmpty(output[0]))
@@ -454,7 +455,7 @@ namespace IXVONO.Pi.Networking
                 if (output.Count >= 4 &&
                     output[2].Contains("wireless"))
                 {
-                    _processService.ProcessCommand($"sudo nmcli connection delete {output[1]}", "/bin/bash", true);
+                    _processService.ProcessCommand($"sudo nmcli connection delete '{output[1].Replace("'", "'\\''")}'", "/bin/bash", true);
                 }
             }
         }
@@ -505,7 +506,7 @@ namespace IXVONO.Pi.Networking
                     ((hotspot && output[0].Contains(HotspotNMConnectionName)) ||
                     (!hotspot && string.IsNullOrEmpty(output[3]))))
                 {
-                    _processService.ProcessCommand($"sudo nmcli connection delete {output[1]}", "/bin/bash", true);
+                    _processService.ProcessCommand($"sudo nmcli connection delete '{output[1].Replace("'", "'\\''")}'", "/bin/bash", true);
                 }
             }
         }
@@ -607,7 +608,8 @@ namespace IXVONO.Pi.Networking
                 var items = output.Split(Environment.NewLine.ToCharArray());
                 foreach (var item in items)
                 {
-                    ret.Add(item.Split(":").ToList());
+                    // nmcli -t escapes ':' and '\' within a value with '\'
+                    ret.Add(Regex.Split(item, @"(?<=(?<!\\)(?:\\\\)*):").Select(x => Regex.Replace(x, @"\\(.)", "$1")).ToList());
                 }
             }
             catch (Exception ex)

@@ -200,9 +200,9 @@ namespace IXVONO.Pi.Networking
         public string GetWifiGateway()
         {
             var gateway = NetworkInterface.GetAllNetworkInterfaces()
-                            .Where(e => e.OperationalStatus == OperationalStatus.Up)
+                            .Where(e => e.OperationalStatus == OperationalStatus.Up && e.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
                             .SelectMany(e => e.GetIPProperties().GatewayAddresses)
-                            .FirstOrDefault();
+                            .FirstOrDefault(g => g.Address.AddressFamily == AddressFamily.InterNetwork);
             if (gateway != null)
             {
                 return gateway.Address.ToString();
@@ -217,7 +217,7 @@ namespace IXVONO.Pi.Networking
         /// <returns>MAC address</returns>
         public string GetMacAddress()
         {
-            var networkInterface = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(q => q.OperationalStatus == OperationalStatus.Up);
+            var networkInterface = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(q => q.OperationalStatus == OperationalStatus.Up && q.NetworkInterfaceType == NetworkInterfaceType.Wireless80211);
             if (networkInterface != null)
             {
                 return BitConverter.ToString(networkInterface.GetPhysicalAddress().GetAddressBytes());
