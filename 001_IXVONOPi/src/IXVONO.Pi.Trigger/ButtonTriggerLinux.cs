@@ -63,7 +63,7 @@ public class ButtonTriggerLinux : ITrigger, IDisposable
             var deltaTime = time.Subtract(this.lastInterrupt).TotalMilliseconds;
             if (deltaTime > this.settings?.DebounceDelay)
             {
-                logger.LogInformation($"Triggered {++count}");
+                logger.LogInformation($"Triggered {count}");
                 this.lastInterrupt = time;
                 Triggered?.Invoke(this, EventArgs.Empty);
             }

@@ -36,6 +36,7 @@ public class ButtonTriggerPy : ITrigger
     private void P_Exited(object sender, EventArgs e)
     {
         logger.LogInformation("Process Ended");
+        ((Process)sender).Dispose();
         var time = DateTime.Now;
         var seconds = time.Subtract(this.lastInterrupt).TotalMilliseconds;
 

@@ -86,6 +86,8 @@ namespace IXVONO.Pi.Camera
             {
                 logger.LogInformation("stopping " + ImageCaptureApp);
                 captureProcess.Kill();
+                captureProcess.WaitForExit();
+                captureProcess.Dispose();
                 captureProcess = null;
             }
 
@@ -127,6 +129,11 @@ namespace IXVONO.Pi.Camera
         {
             while (!File.Exists(ImageCaptureFile))
             {
+                if ((captureProcess?.HasExited ?? true) && !File.Exists(ImageCaptureFile))
+                {
+                    isCapturingImage = false;
+                    throw new Exception(ImageCaptureApp + " ended without writing " + ImageCaptureFile);
+                }
                 Thread.Sleep(1); // Yield to OS to kick in
             }
             while (IsFileLocked())
@@ -141,7 +148,7 @@ namespace IXVONO.Pi.Camera
         public async Task<byte[]> CaptureTestImage(string testImageFile)
         {
             logger.LogInformation("LibCameraControllerLinux::CaptureTestImage() Start");
-            captureProcess = new Process()
+            using var testProcess = new Process()
             {
                 StartInfo = new ProcessStartInfo()
                 {
@@ -150,9 +157,9 @@ namespace IXVONO.Pi.Camera
                 }
             };
 
-            logger.LogInformation("Running " + captureProcess.StartInfo.FileName + " " + captureProcess.StartInfo.Arguments);
-            captureProcess.Start();
-            captureProcess.WaitForExit();
+            logger.LogInformation("Running " + testProcess.StartInfo.FileName + " " + testProcess.StartInfo.Arguments);
+            testProcess.Start();
+            testProcess.WaitForExit();
             logger.LogInformation("Grabbing: " + testImageFile);
 
             byte[] imageData = await File.ReadAllBytesAsync(testImageFile);

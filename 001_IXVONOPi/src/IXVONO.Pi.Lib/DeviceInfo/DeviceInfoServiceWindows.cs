@@ -69,8 +69,9 @@ namespace IXVONO.Pi.DeviceInfo
             {
                 try
                 {
-                    System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(query);
-                    foreach (ManagementObject wmi_HD in searcher.Get())
+                    using System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(query);
+                    using ManagementObjectCollection results = searcher.Get();
+                    foreach (ManagementObject wmi_HD in results)
                     {
                         object val;
                         if (!string.IsNullOrEmpty(tag))

@@ -24,6 +24,7 @@ namespace IXVONO.Pi.Audio
             if (_processVolume != null)
             {
                 _processVolume.Kill();
+                _processVolume.Dispose();
                 _processVolume = null;
             }
             _processVolume = _processService.StartProcess("amixer", $"set 'PCM' {prct}% unmute");
@@ -35,6 +36,7 @@ namespace IXVONO.Pi.Audio
             if (_processPlay != null)
             {
                 _processPlay.Kill();
+                _processPlay.Dispose();
                 _processPlay = null;
             }
             _processPlay = _processService.StartProcess("mpg123", "-q " + file);
@@ -46,6 +48,7 @@ namespace IXVONO.Pi.Audio
             if (_processPlayAsync != null)
             {
                 _processPlayAsync.Kill();
+                _processPlayAsync.Dispose();
                 _processPlayAsync = null;
             }
             _processPlayAsync = _processService.StartProcess("mpg123", "-q " + file);

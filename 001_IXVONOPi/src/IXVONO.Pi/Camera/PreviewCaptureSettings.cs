@@ -26,7 +26,7 @@ namespace IXVONO.Pi.Camera
 
         public float ScalePercent { get; set; } = 1f;
 
-        public CropRectangle Crop { get; set; } = CropDefault;
+        public CropRectangle Crop { get; set; } = new CropRectangle(CropDefault.X, CropDefault.Y, CropDefault.Width, CropDefault.Height);
 
         public decimal VideoBrightnessWhite { get; set; } = VideoBrightnessWhiteDefault;
         public decimal VideoBrightnessMid { get; set; } = VideoBrightnessMidDefault;

@@ -13,8 +13,8 @@ namespace IXVONO.Pi.Camera.Models
             Min = min;
             Max = max;
             DefaultValue = defaultValue;
-            Percent = ((defaultValue - min) / (max - min)) * 100.0;
             RoundDigits = roundDigits;
+            Percent = ((defaultValue - min) / (max - min)) * 100.0;
         }
 
         public double Percent

@@ -27,7 +27,7 @@ public class ProcessService : IProcessService
 
         if (log) _logger.LogInformation("Process command: " + command);
 
-        var process = new Process
+        using var process = new Process
         {
             StartInfo =
             {
@@ -119,12 +119,18 @@ public class ProcessService : IProcessService
     /// </summary>
     public void StopProcess(string processName)
     {
-        var processList = from x in Process.GetProcesses() where  x.ProcessName.Equals(processName) select x;
+        var processes = Process.GetProcesses();
+        var processList = from x in processes where  x.ProcessName.Equals(processName) select x;
 
         foreach (var process in processList)
         {
             _logger.LogInformation($"Stopping process {process}");
             process.Kill();
+        }
+
+        foreach (var process in processes)
+        {
+            process.Dispose();
         }
     }
     
