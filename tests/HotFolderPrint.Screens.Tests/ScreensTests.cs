@@ -10,6 +10,7 @@ using HotFolderPrint.Application.Printers.Repositories;
 using HotFolderPrint.Application.Settings;
 using HotFolderPrint.Maui.Services;
 using HotFolderPrint.Maui.Settings.Borders;
+using HotFolderPrint.Maui.Shared.PdfViewer;
 using HotFolderPrint.Tests.Application;
 using ImageMagick;
 using IXVONO.Images.DependencyInjection;
@@ -108,5 +109,46 @@ public class ScreensTests
         cut.WaitForAssertion(() => Assert.EndsWith($"/settings/borders?printSize={size}", navigation.Uri));
         Assert.Equal(("Mine", size), (sent!.Name, sent.Size));
         Assert.Equal(files, new[] { sent.Landscape, sent.Portrait, sent.Square }.Where(u => u != null).Select(u => u.LocalPath));
+    }
+
+    [Fact]
+    public async Task Add_page_sends_no_file_once_the_picked_one_is_removed()
+    {
+        var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "50x50.jpg");
+        new MagickImage(MagickColors.White, 50, 50).Write(path);
+        AddBorderGroupCommand? sent = null;
+        await using var ctx = Context();
+        ctx.Services.AddSingleton(Fake<IMediator>.Make((m, a) => sent = a[0] as AddBorderGroupCommand).Proxy)
+            .AddSingleton(Fake<IFilePickerService>.Make((m, a) => Fake<IPickFile>.Make((p, _) => new FileResult(path)).Proxy).Proxy)
+            .AddSingleton(new FilePickerOption(Fake<IConfigFilesRepository>.Make((m, a) => new List<string> { ".jpg" }).Proxy))
+            .AddIxvonoImages(ImageWrapper.ImageMagick, ServiceLifetime.Transient);
+        ctx.Render<MudPopoverProvider>();
+        var dialogs = ctx.Render<MudDialogProvider>();
+        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/settings/borders/add?printSize=s6x6");
+        var cut = ctx.Render<AddBorder>();
+
+        cut.WaitForAssertion(() => cut.FindAll("button").First(b => b.TextContent.Contains("Select file")).Click());
+        cut.WaitForAssertion(() => cut.Find("button.mud-error-text").Click());
+        dialogs.WaitForElements(".mud-dialog button").Last().Click();
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll("button"), b => b.TextContent.Contains("Select file")));
+        cut.WaitForAssertion(() => cut.FindAll("button").Last().Click());
+
+        cut.WaitForAssertion(() => Assert.NotNull(sent));
+        Assert.Null(sent!.Square);
+    }
+
+    [Fact]
+    public async Task Pdf_viewer_hands_the_script_the_document_read_from_its_file()
+    {
+        var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Guide.pdf");
+        await File.WriteAllTextAsync(path, "%PDF-1.4 guide");
+        await using var ctx = Context();
+        ctx.Services.AddScoped<PdfViewerJsInterop>();
+        var module = ctx.JSInterop.SetupModule("./js/hfp.pdf.js");
+        var cut = ctx.Render<PdfViewer>(p => p.Add(v => v.Url, path));
+
+        // the file is read asynchronously: the script gets the document once it is read, not the empty one before
+        var expected = "data:application/pdf;base64," + Convert.ToBase64String(await File.ReadAllBytesAsync(path));
+        cut.WaitForAssertion(() => Assert.Equal(expected, Assert.Single(module.Invocations["initialize"]).Arguments[4]));
     }
 }

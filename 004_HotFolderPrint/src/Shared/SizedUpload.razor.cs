@@ -138,9 +138,10 @@ public class SizedUpload : ComponentBase
         loading = false;
     }
 
-    private void Remove()
+    private async Task Remove()
     {
         src = null;
         filename = null;
+        await OnFileSelected.InvokeAsync(null);
     }
 }

@@ -42,7 +42,7 @@ public class PdfViewerModel
     public int PagesCount { get; set; }
 }
 
-public class PdfViewer : ComponentBase
+public class PdfViewer : ComponentBase, IDisposable
 {
     public const string Id = "pdf-document";
 
@@ -107,8 +107,9 @@ public class PdfViewer : ComponentBase
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        if (firstRender)
+        if (!viewerInitialized && pdfString.Length > 0)
         {
+            viewerInitialized = true;
             try
             {
                 await _pdfInterop.InitializeAsync(
@@ -168,4 +169,7 @@ public class PdfViewer : ComponentBase
     }
 
     bool errorLoadingPdf;
+    bool viewerInitialized;
+
+    public void Dispose() => objRef?.Dispose();
 }
