@@ -110,8 +110,10 @@ public class Thumbnail : ComponentBase, IDisposable
 
                 return;
             }
+
+            _cancelled = true;
         }
-        catch (OperationCanceledException)
+        catch (Exception)
         {
             _cancelled = true;
         }

@@ -90,7 +90,7 @@ public class EulaDialog : ComponentBase
         }
     }
 
-    private async void Submit()
+    private async Task Submit()
     {
         _settings.AcceptEula();
         await _applicationSettings.UpdateAsync(_settings);
