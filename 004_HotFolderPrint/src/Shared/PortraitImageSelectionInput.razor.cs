@@ -190,8 +190,15 @@ private async Task AddFile(string? result)
 
     if (result != null)
     {
+        var previousFilePath = filePath;
         filePath = result;
-        await LoadImage();
+        if (!await LoadImage())
+        {
+            filePath = previousFilePath;
+            loading = false;
+            return;
+        }
+
         await FilePathChanged.InvokeAsync(filePath);
 
         if (_currentPath != string.Empty)
@@ -204,11 +211,11 @@ private async Task AddFile(string? result)
 
     loading = false;
 }
-    private async Task LoadImage()
+    private async Task<bool> LoadImage()
     {
-        if (filePath is null)
+        if (string.IsNullOrEmpty(filePath))
         {
-            return;
+            return false;
         }
 
         ImageDimensions dimensions = imageService.GetImageDimensions(filePath);
@@ -216,7 +223,7 @@ private async Task AddFile(string? result)
         if (img is null)
         {
             _notifier.NotifyError("UploadImageError", Path.GetFileName(filePath));
-            return;
+            return false;
         }
 
         if (dimensions.Orientation == ImageOrientation.Landscape)
@@ -236,10 +243,10 @@ private async Task AddFile(string? result)
         if (rotate)
         {
             img.Rotate(180);
-            rotate = false;
         }
 
         PreviewImage = img.ToBase64String(IXVONO.Images.ImageFormat.JPEG);
         await InvokeAsync(StateHasChanged);
+        return true;
     }
 }

@@ -46,13 +46,13 @@ public partial class MainPage : ContentPage
         public override void SessionDidEnter(UIDropInteraction interaction, IUIDropSession session)
         {
             _isDragActive = true;
-            _bus.SetHover(true);
+            _bus.SetHovering(this, true);
         }
 
         public override void SessionDidExit(UIDropInteraction interaction, IUIDropSession session)
         {
             _isDragActive = false;
-            _bus.SetHover(false);
+            _bus.SetHovering(this, false);
         }
 
         public override UIDropProposal SessionDidUpdate(UIDropInteraction interaction, IUIDropSession session)
@@ -65,7 +65,7 @@ public partial class MainPage : ContentPage
         public override async void PerformDrop(UIDropInteraction interaction, IUIDropSession session)
         {
             _isDragActive = false;
-            _bus.SetHover(false);
+            _bus.SetHovering(this, false);
             var bg = session.Items.Select(i => i.ItemProvider).ToList();
             var files = new List<DroppedFile>();
 
@@ -165,7 +165,7 @@ public partial class MainPage : ContentPage
             _isDragActive = isDragActive;
             AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
             BackgroundColor = UIColor.Clear;
-            UserInteractionEnabled = false;
+            UserInteractionEnabled = true;
         }
 
         public override UIView? HitTest(CGPoint point, UIEvent? uievent)

@@ -8,6 +8,7 @@ public interface IDroppedFilesBus
     event EventHandler<bool> IsHovering;
 
     event EventHandler WindowSizeChanged;
+    void WindowSizeChange(object sender);
 
     IReadOnlyList<Rect> AllowedRects { get; }
     void AddAllowedRect(string zoneId, Rect rect);
