@@ -9,6 +9,7 @@ using HotFolderPrint.Application.Borders.UseCases;
 using HotFolderPrint.Application.DependencyInjection;
 using HotFolderPrint.Application.FileSystem;
 using HotFolderPrint.Application.Metrics;
+using HotFolderPrint.Application.PartyPrint.PrinterCapabilities;
 using HotFolderPrint.Application.Print;
 using HotFolderPrint.Application.Printers;
 using HotFolderPrint.Application.Printers.List;
@@ -103,15 +104,22 @@ public sealed class LitePrintAdapterTests : IAsyncLifetime
         StandInPrinters.Set($"{StandInPrinters.Default};40:510:100:0");
         Assert.Equal("STATUS_OK", Listed(await Until(_ => true), "STANDIN2").Status);
         await LitePrintAdapterTests.Until(() => Task.FromResult(Directory.Exists($"{_dir}/hot/s8x12_Duplex/DS820DX")));
+        Assert.Contains("STANDIN2", PrinterAdded.SerialNumbers);
+        PrinterAdded.SerialNumbers.Clear();
 
-        StandInPrinters.Set("20:150:400:1100;40:510:100:0"); // paper end
+        StandInPrinters.Set("20:150:399:1100;40:510:100:0"); // paper end, one print fewer left: no new printer
         await Until(p => Listed(p, "STANDIN1").Status == "STATUS_PAPEROUT");
+        Assert.Empty(PrinterAdded.SerialNumbers);
 
         StandInPrinters.Set(StandInPrinters.Default); // the DS820DX unplugged: listed offline, its folders gone
         await Until(p => Listed(p, "STANDIN2").Status == "STATUS_OFFLINE" && Listed(p, "STANDIN1").Status == "STATUS_OK");
         await LitePrintAdapterTests.Until(() => Task.FromResult(!Directory.Exists($"{_dir}/hot/s8x12_Duplex")));
         Assert.True(Directory.Exists($"{_dir}/hot/s4x6/DS620"));
     }
+
+    [Fact]
+    public void A_finishing_printer_is_reported_to_party_print_as_finishing() =>
+        Assert.Equal("Finishing", Get<IPrinterCapabilitiesRepository>().GetStatusString("STATUS_FINISHING"));
 
     [Fact]
     public async Task A_hot_folder_image_prints_with_the_selected_border_then_is_archived_removed_and_counted()
@@ -147,5 +155,17 @@ public sealed class LitePrintAdapterTests : IAsyncLifetime
         await Get<IPrintRepository>().Print([other], new ColorSettings());
         await Until(() => Task.FromResult(Get<IListCache<PrintModel>>().Get().Any(x => x.ImageFilename == other && x.Status == "Failed")));
         Assert.True(File.Exists(other));
+    }
+}
+
+// Records the printers announced as added (AddApplication registers the handlers of every loaded assembly)
+public sealed class PrinterAdded : INotificationHandler<PrinterAddedEvent>
+{
+    public static readonly List<string> SerialNumbers = [];
+
+    public Task Handle(PrinterAddedEvent notification, CancellationToken cancellationToken)
+    {
+        lock (SerialNumbers) SerialNumbers.Add(notification.Printer.SerialNumber);
+        return Task.CompletedTask;
     }
 }

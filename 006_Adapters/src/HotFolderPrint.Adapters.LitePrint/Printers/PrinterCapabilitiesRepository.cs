@@ -133,6 +133,7 @@ internal class PrinterCapabilitiesRepository : IPrinterCapabilitiesRepository
             "STATUS_PRINTING" => "Printing",
             "STATUS_INVALID_MEDIATYPE" => "Invalid Media Type",
             "STATUS_PANORAMIC_RIBBONOUT" => "Ribbon Out for Panoramic",
+            "STATUS_FINISHING" => "Finishing",
             _ => "System Error"
         };
     }

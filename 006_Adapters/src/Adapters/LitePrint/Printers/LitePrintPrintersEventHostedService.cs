@@ -6,6 +6,7 @@ using LitePrint;
 using MediatR;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,11 +17,13 @@ internal sealed class LitePrintPrintersEventHostedService : IHostedService
 {
     private readonly ILitePrintService _litePrint;
     private readonly IServiceProvider _services;
+    private readonly ILogger<LitePrintPrintersEventHostedService> _logger;
 
-    public LitePrintPrintersEventHostedService(ILitePrintService litePrint, IServiceProvider services)
+    public LitePrintPrintersEventHostedService(ILitePrintService litePrint, IServiceProvider services, ILogger<LitePrintPrintersEventHostedService> logger)
     {
         _litePrint = litePrint;
         _services = services;
+        _logger = logger;
     }
 
     public Task StartAsync(CancellationToken cancellationToken)
@@ -33,45 +36,52 @@ internal sealed class LitePrintPrintersEventHostedService : IHostedService
 
     private async void _litePrint_PrinterEvent(global::LitePrint.Models.PrinterEventArgs printerEventArgs)
     {
-        using var scope = _services.CreateScope();
-        var cache = scope.ServiceProvider.GetRequiredService<IListCache<Printer>>();
-        var mediator = scope.ServiceProvider.GetRequiredService<IMediator>();
-        var comparer = scope.ServiceProvider.GetRequiredService<IEqualityComparer<List<Printer>>>();
-        var printers = printerEventArgs.PrinterInfoModels
-                                       .Select(PrinterMapper.Map)
-                                       .ToList();
-
-        var printersList = cache
-                                .Get()
-                                .ToList();
-        var lastCache = cache
-                                .Get();
-
-        cache.Set(printers);
-
-        var newlyDiscoveredPrinters = printers.Except(lastCache, scope.ServiceProvider.GetRequiredService<IEqualityComparer<Printer>>()).ToList();
-        foreach (var printer in newlyDiscoveredPrinters)
+        try
         {
-            await mediator.Publish(new PrinterAddedEvent(printer));
-        }
+            using var scope = _services.CreateScope();
+            var cache = scope.ServiceProvider.GetRequiredService<IListCache<Printer>>();
+            var mediator = scope.ServiceProvider.GetRequiredService<IMediator>();
+            var comparer = scope.ServiceProvider.GetRequiredService<IEqualityComparer<List<Printer>>>();
+            var printers = printerEventArgs.PrinterInfoModels
+                                           .Select(PrinterMapper.Map)
+                                           .ToList();
 
-        if (!comparer.Equals(lastCache, printers))
-        {
-            await mediator.Publish(new PrinterListChangedEvent(printers));
-        }
+            var printersList = cache
+                                    .Get()
+                                    .ToList();
+            var lastCache = cache
+                                    .Get();
 
-        //update printer settings when a printer is found, goes offline or comes back, or the paper type changed
-        foreach (var printer in printers)
-        {
-            var printerDirectory = printersList
-                                    .FirstOrDefault(x => x.SerialNumber == printer.SerialNumber);
+            cache.Set(printers);
 
-            if (printerDirectory == null || printer.PaperTypeValue != printerDirectory.PaperTypeValue
-                || (printer.Status == nameof(PrinterStatus.STATUS_OFFLINE)) != (printerDirectory.Status == nameof(PrinterStatus.STATUS_OFFLINE)))
+            var newlyDiscoveredPrinters = printers.ExceptBy(lastCache.Select(x => (x.SerialNumber, x.MediaTypeValue)), x => (x.SerialNumber, x.MediaTypeValue)).ToList();
+            foreach (var printer in newlyDiscoveredPrinters)
             {
-                await mediator.Send(new UpdatePrinterSettingsCommand());
-                return;
+                await mediator.Publish(new PrinterAddedEvent(printer));
             }
+
+            if (!comparer.Equals(lastCache, printers))
+            {
+                await mediator.Publish(new PrinterListChangedEvent(printers));
+            }
+
+            //update printer settings when a printer is found, goes offline or comes back, or the paper type changed
+            foreach (var printer in printers)
+            {
+                var printerDirectory = printersList
+                                        .FirstOrDefault(x => x.SerialNumber == printer.SerialNumber);
+
+                if (printerDirectory == null || printer.PaperTypeValue != printerDirectory.PaperTypeValue
+                    || (printer.Status == nameof(PrinterStatus.STATUS_OFFLINE)) != (printerDirectory.Status == nameof(PrinterStatus.STATUS_OFFLINE)))
+                {
+                    await mediator.Send(new UpdatePrinterSettingsCommand());
+                    return;
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            _logger.LogError(e, "Printer event handling failed");
         }
     }
 
