@@ -69,6 +69,14 @@ public sealed class SqliteAdapterTests : IDisposable
         app.AcceptEula();
         await Get<IApplicationSettingsRepository>().UpdateAsync(app);
         Assert.True((await Get<IApplicationSettingsRepository>().GetAsync()).AcceptedEula);
+        using (var db = new Microsoft.Data.Sqlite.SqliteConnection($"Data Source={_dir}/hfp.db;Pooling=False"))
+        {
+            db.Open();
+            new Microsoft.Data.Sqlite.SqliteCommand("DELETE FROM ApplicationSettings", db).ExecuteNonQuery();
+        }
+        app.HotFolderPrintDirectory = "/hot"; // saved while no row exists
+        Assert.Equal("/hot", (await Get<IApplicationSettingsRepository>().UpdateAsync(app)).HotFolderPrintDirectory);
+        Assert.Equal("/hot", (await Get<IApplicationSettingsRepository>().GetAsync()).HotFolderPrintDirectory);
 
         await Get<IColorSettingsRepository>().UpdateAsync(new ColorSettings { Red = 7 });
         Assert.Equal(7, (await Get<IColorSettingsRepository>().GetAsync()).Red);

@@ -42,7 +42,10 @@ internal class ApplicationSettingsRepository : IApplicationSettingsRepository
         entity.SetPrinterSelction(settings.PrinterSelection);
         entity.SetStartMinimized(settings.StartMinimized);
 
-        _context.Update(entity);
+        if (_context.Entry(entity).State == EntityState.Detached)
+            _context.Add(entity); // no settings row yet
+        else
+            _context.Update(entity);
         await _context.SaveChangesAsync();
 
         entity = await _context.ApplicationSettings.FirstAsync();

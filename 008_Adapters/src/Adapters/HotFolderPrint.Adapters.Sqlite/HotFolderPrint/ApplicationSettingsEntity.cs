@@ -64,8 +64,6 @@ internal sealed class ApplicationSettingsEntity
 
 internal static class HotFolderPrintMapper
 {
-    private static ApplicationSettingsEntity _default;
-
     public static ApplicationSettings Map(ApplicationSettingsEntity entity)
     {
         if (!Enum.TryParse(entity.MeasurementUnit, out MeasurementUnit measurementUnit))
@@ -94,7 +92,7 @@ internal static class HotFolderPrintMapper
 
             var measurementUnit = MeasurementUnit.Metric.ToString();
 
-            return _default ??= new ApplicationSettingsEntity
+            return new ApplicationSettingsEntity
             {
                 Id = 1,
                 Language = language,

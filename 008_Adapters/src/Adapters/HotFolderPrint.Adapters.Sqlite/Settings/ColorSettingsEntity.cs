@@ -51,8 +51,6 @@ internal class ColorSettingsEntity
 
 internal static class ColorSettingsMapper
 {
-    private static ColorSettingsEntity _default;
-
     public static ColorSettings Map(ColorSettingsEntity entity)
     {
         return new ColorSettings(
@@ -67,7 +65,7 @@ internal static class ColorSettingsMapper
         {
             var culture = System.Globalization.CultureInfo.CurrentCulture?.Parent?.Name;
 
-            return _default ??= new ColorSettingsEntity
+            return new ColorSettingsEntity
             {
                 Id = 1,
                 Brightness = 0,
