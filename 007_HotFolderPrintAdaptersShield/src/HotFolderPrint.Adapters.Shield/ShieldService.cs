@@ -72,7 +72,8 @@ public class ShieldService : IUpdateService, IDisposable
         catch (Exception ex)
         {
             _logger.LogError("Exception while starting update process.");
-            _logger.LogError(ex.Message, ex);
+            _logger.LogError(ex, "{Message}", ex.Message);
+            return;
         }
         // Close application
         try
