@@ -1909,17 +1909,7 @@ namespace LitePrint
                 {
                     if (!WaitForFreeBuffer(device, 1))
                     {
-                        printJobModel.Status = ImageStatus.Failed;
-                        FreeHandles(iccsHandles.ToList());
-                        FreeHandles(imageHandles.ToList());
-                        ReturnShare(byteArrays.ToList());
-
-                        foreach (List<byte[]> value1 in panoramaParts.Values)
-                        {
-                            ReturnShare(value1);
-                        }
-
-                        return false;
+                        throw new InvalidOperationException("Printer error while waiting to print the panorama");
                     }
 
                     resetFlag = _processor.NativeGetMediaCounter(device);
