@@ -405,7 +405,7 @@ namespace MudBlazor
         public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs> ErrorEventArgs => _ErrorEventArgs ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs>)Options.GetTypeInfo(typeof(global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs));
         private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs> Create_ErrorEventArgs(global::System.Text.Json.JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs> jsonTypeInfo0))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs> jsonTypeInfo))
             {
                 var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs>
                 {
@@ -416,12 +416,12 @@ namespace MudBlazor
                     SerializeHandler = ErrorEventArgsSerializeHandler
                 };
 
-                jsonTypeInfo0 = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs>(options, objectInfo);
-                jsonTypeInfo0.NumberHandling = null;
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::Microsoft.AspNetCore.Components.Web.ErrorEventArgs>(options, objectInfo);
+                jsonTypeInfo.NumberHandling = null;
             }
 
-            jsonTypeInfo0.OriginatingResolver = this;
-            return jsonTypeInfo0;
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
         }
     }
 }
