@@ -22,7 +22,7 @@ internal static class PartialMatteMapper
 	public static List<PartialMatteGroup> Map(List<PartialMatteEntity> entities)
 	{
 		return entities
-			.GroupBy(border => new { border.Name, border.Size, border.Selected })
+			.GroupBy(partialMatte => new { partialMatte.Name, partialMatte.Size, partialMatte.Selected })
 			.Select(group => new PartialMatteGroup(
 				group.Key.Name,
 				group.Key.Size,
@@ -33,12 +33,12 @@ internal static class PartialMatteMapper
 
 	public static List<PartialMatteEntity> Map(PartialMatteGroup partialMatteGroup)
 	{
-		return [.. partialMatteGroup.PartialMattes.Select(border => new PartialMatteEntity
+		return [.. partialMatteGroup.PartialMattes.Select(partialMatte => new PartialMatteEntity
 		{
-			Name = border.Name,
-			Size = border.Size,
-			Orientation = border.Orientation.ToString(),
-			FilePath = border.FilePath,
+			Name = partialMatte.Name,
+			Size = partialMatte.Size,
+			Orientation = partialMatte.Orientation.ToString(),
+			FilePath = partialMatte.FilePath,
 			Selected = partialMatteGroup.Selected,
 		})];
 	}
