@@ -53,8 +53,8 @@ public static class MetricsMapper
         return models.Select(model => Map(model)).ToList();
     }
 
-    public static List<MetricsModel> Map(List<MetricsEntity> models)
+    public static List<MetricsModel> Map(List<MetricsEntity> entities)
     {
-        return models.Select(model => Map(model)).ToList();
+        return entities.Select(entity => Map(entity)).ToList();
     }
 }
