@@ -63,8 +63,6 @@ internal static class ColorSettingsMapper
     {
         get
         {
-            var culture = System.Globalization.CultureInfo.CurrentCulture?.Parent?.Name;
-
             return new ColorSettingsEntity
             {
                 Id = 1,
