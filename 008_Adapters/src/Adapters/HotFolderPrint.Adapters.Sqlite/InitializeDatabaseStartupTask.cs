@@ -4,7 +4,7 @@ using HotFolderPrint.Application.Settings;
 
 namespace HotFolderPrint.Maui.LifeCycles.StartupTasks;
 
-// Creates the database and seeds it; 004's EnsureDatabaseIntegrityStartupTask depends on it
+// Creates the database and seeds it; EnsureDatabaseIntegrityStartupTask depends on it
 public sealed class InitializeDatabaseStartupTask : IStartupTask
 {
     private readonly IDbContextMigrator _migrator;
