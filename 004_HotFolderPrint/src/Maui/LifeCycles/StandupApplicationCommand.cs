@@ -21,7 +21,7 @@ internal class StandupApplicationCommandHandler : IRequestHandler<StandupApplica
         _initialization = initialization;
     }
 
-    public async Task Handle(StandupApplication notification, CancellationToken cancellationToken) {
+    public async Task Handle(StandupApplication command, CancellationToken cancellationToken) {
         try {
             var tasksToRun = _tasks.SortByDependents();
             foreach (var task in tasksToRun) {

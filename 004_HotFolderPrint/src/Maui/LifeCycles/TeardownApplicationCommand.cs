@@ -16,7 +16,7 @@ internal class TeardownApplicationCommandHandler : IRequestHandler<TeardownAppli
     public TeardownApplicationCommandHandler(IEnumerable<ITeardownTask> tasks) {
         _tasks = tasks;
     }
-    public async Task Handle(TeardownApplicationCommand notification, CancellationToken cancellationToken) {
+    public async Task Handle(TeardownApplicationCommand command, CancellationToken cancellationToken) {
         foreach (var task in _tasks) {
             await task.RunAsync();
         }
