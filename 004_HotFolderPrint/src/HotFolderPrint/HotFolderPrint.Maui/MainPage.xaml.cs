@@ -66,11 +66,11 @@ public partial class MainPage : ContentPage
         {
             _isDragActive = false;
             _bus.SetHovering(this, false);
-            var bg = session.Items.Select(i => i.ItemProvider).ToList();
+            var providers = session.Items.Select(i => i.ItemProvider).ToList();
             var files = new List<DroppedFile>();
 
             // Load ALL providers in parallel — each provider controls its own temp copy.
-            var loaded = await Task.WhenAll(bg.Select(LoadAsLocalFileAsync));
+            var loaded = await Task.WhenAll(providers.Select(LoadAsLocalFileAsync));
             var (X, Y) = session.LocationInView(interaction.View);
 
             foreach (var r in loaded.Where(r => r.HasValue))
