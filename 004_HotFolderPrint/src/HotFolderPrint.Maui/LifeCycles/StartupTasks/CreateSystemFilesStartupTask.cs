@@ -36,9 +36,9 @@ sealed public class CreateSystemFilesStartupTask : IStartupTask
             string fileName = string.Empty;
             string subFolder = string.Empty;
 
-            var r = resourceName.Replace("HotFolderPrint.Content.", "");
+            var relativeName = resourceName.Replace("HotFolderPrint.Content.", "");
 
-            var parts = r.Split(".");
+            var parts = relativeName.Split(".");
             if (parts.Length > 1)
             {
                 if (parts.Length == 2)
@@ -63,12 +63,12 @@ sealed public class CreateSystemFilesStartupTask : IStartupTask
                     continue;
                 }
 
-                if (r.Contains("IcmConfigurations.json"))
+                if (relativeName.Contains("IcmConfigurations.json"))
                 {
                     _fileSystem.CopyStreamToLocation(stream, filePath, true);
                     continue;
                 }
-                else if (r.Contains("IcmConfigurationsPIE.json"))
+                else if (relativeName.Contains("IcmConfigurationsPIE.json"))
                 {
                     continue;
                 }
