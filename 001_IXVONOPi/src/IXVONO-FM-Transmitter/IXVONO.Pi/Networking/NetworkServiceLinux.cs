@@ -138,8 +138,8 @@ namespace IXVONO.Pi.Networking
                     output = _processService.ProcessCommand($"sudo nmcli connection add type wifi ifname {adapter} con-name '{HotspotNMConnectionName}' ssid '{ssid}' autoconnect no mode ap", "/bin/bash", true);
                     _processService.ProcessCommand($"sudo nmcli connection modify '{HotspotNMConnectionName}' 802-11-wireless.band bg 802-11-wireless.channel {channel} 802-11-wireless-security.key-mgmt wpa-psk 802-11-wireless-security.proto '{protocol}' 802-11-wireless-security.group ccmp 802-11-wireless-security.pairwise ccmp 802-11-wireless-security.psk '{password}'", "/bin/bash", true);
 
-                    var flag = GetResult(output);
-                    if (!flag)
+                    var succeeded = GetResult(output);
+                    if (!succeeded)
                         return NetworkStatus.Unknown;
                 }
 
@@ -171,8 +171,8 @@ namespace IXVONO.Pi.Networking
                     result = NetworkStatus.Success;
 
                     output = _processService.ProcessCommand($"sudo nmcli connection add type wifi ifname {adapter} mode ap con-name '{HotspotNMConnectionName}' autoconnect yes ssid '{ssid}'", "/bin/bash", true);
-                    var flag = GetResult(output);
-                    if (!flag)
+                    var succeeded = GetResult(output);
+                    if (!succeeded)
                     {
                         result = NetworkStatus.Unknown;
                         DeleteOldConnecions(true);
@@ -217,8 +217,8 @@ namespace IXVONO.Pi.Networking
                     }
 
                     output = _processService.ProcessCommand($"sudo nmcli connection up '{HotspotNMConnectionName}' ifname {adapter}", "/bin/bash", true);
-                    flag = GetResult(output);
-                    if (!flag)
+                    succeeded = GetResult(output);
+                    if (!succeeded)
                     {
                         result = NetworkStatus.Unknown;
                         DeleteOldConnecions(true);
