@@ -71,17 +71,17 @@ namespace IXVONO.Pi.DeviceInfo
                 {
                     using System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(query);
                     using ManagementObjectCollection results = searcher.Get();
-                    foreach (ManagementObject wmi_HD in results)
+                    foreach (ManagementObject managementObject in results)
                     {
                         object val;
                         if (!string.IsNullOrEmpty(tag))
                         {
-                            val = wmi_HD[tag];
+                            val = managementObject[tag];
                         }
                         else
                         {
-                            IEnumerable<PropertyData> props = wmi_HD.Properties.OfType<PropertyData>();
-                            val = wmi_HD.GetPropertyValue(props.First().Name);
+                            IEnumerable<PropertyData> props = managementObject.Properties.OfType<PropertyData>();
+                            val = managementObject.GetPropertyValue(props.First().Name);
 
                         }
                         if(val is not null) 
