@@ -56,8 +56,8 @@ public class ButtonTriggerLinux : ITrigger, IDisposable
         {
             count++;
             var time = DateTime.Now;
-            var seconds = time.Subtract(this.lastInterrupt).TotalMilliseconds;
-            logger.LogInformation($"ButtonTrigger: {count} Seconds: {seconds} Pin: {args.PinNumber} ChangeType: {args.ChangeType}");
+            var milliseconds = time.Subtract(this.lastInterrupt).TotalMilliseconds;
+            logger.LogInformation($"ButtonTrigger: {count} Seconds: {milliseconds} Pin: {args.PinNumber} ChangeType: {args.ChangeType}");
 
             // Massage
             var deltaTime = time.Subtract(this.lastInterrupt).TotalMilliseconds;

@@ -38,7 +38,6 @@ public class ButtonTriggerPy : ITrigger
         logger.LogInformation("Process Ended");
         ((Process)sender).Dispose();
         var time = DateTime.Now;
-        var seconds = time.Subtract(this.lastInterrupt).TotalMilliseconds;
 
         // Massage
         var deltaTime = time.Subtract(this.lastInterrupt).TotalMilliseconds;
