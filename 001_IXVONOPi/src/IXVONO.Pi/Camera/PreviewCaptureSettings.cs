@@ -22,9 +22,9 @@ namespace IXVONO.Pi.Camera
         {
         }
 
-        public float Rotation { get; set; } = 0f;
+        public float Rotation { get; set; } = RotationDefault;
 
-        public float ScalePercent { get; set; } = 1f;
+        public float ScalePercent { get; set; } = ScalePercentDefault;
 
         public CropRectangle Crop { get; set; } = new CropRectangle(CropDefault.X, CropDefault.Y, CropDefault.Width, CropDefault.Height);
 
@@ -32,8 +32,8 @@ namespace IXVONO.Pi.Camera
         public decimal VideoBrightnessMid { get; set; } = VideoBrightnessMidDefault;
         public decimal VideoBrightnessBlack { get; set; } = VideoBrightnessBlackDefault;
 
-        public string RotationCommand => Rotation != 0f ? $"rotate={Math.Clamp(Rotation, RotationMin, RotationMax)}*PI/180" : "";
-        public string ScalePercentCommand => ScalePercent != 1f ? $"scale=iw*{Math.Clamp(ScalePercent, ScalePercentMin, ScalePercentMax)}:ih*{Math.Clamp(ScalePercent, ScalePercentMin, ScalePercentMax)}" : "";
+        public string RotationCommand => Rotation != RotationDefault ? $"rotate={Math.Clamp(Rotation, RotationMin, RotationMax)}*PI/180" : "";
+        public string ScalePercentCommand => ScalePercent != ScalePercentDefault ? $"scale=iw*{Math.Clamp(ScalePercent, ScalePercentMin, ScalePercentMax)}:ih*{Math.Clamp(ScalePercent, ScalePercentMin, ScalePercentMax)}" : "";
         public string CropCommand => Crop.Width != CropDefault.Width || Crop.Height != CropDefault.Height || Crop.X != CropDefault.X || Crop.Y != CropDefault.Y ? $"crop={Crop.Width}:{Crop.Height}:{Crop.X}:{Crop.Y}" : "";
         public string CurvesCommand => VideoBrightnessWhite != VideoBrightnessWhiteDefault || VideoBrightnessMid != VideoBrightnessMidDefault || VideoBrightnessBlack != VideoBrightnessBlackDefault ? $"curves=all='0/{VideoBrightnessBlack} 0.5/{VideoBrightnessMid} 1/{VideoBrightnessWhite}'" : "";
 
