@@ -14,10 +14,10 @@ namespace IXVONO.Pi.Camera
         public RangeModel Ev { get; set; } = new RangeModel("ev", -10, 10, 0);
         public RangeModel Quality { get; set; } = new RangeModel("quality", 0, 100, 85);
 
-        public EnumModel<Meterings> Metering { get; set; } = new EnumModel<Meterings>("metering", 2);
-        public EnumModel<Exposures> Exposure { get; set; } = new EnumModel<Exposures>("exposure", 1);
-        public EnumModel<Awbs> AWB { get; set; } = new EnumModel<Awbs>("awb", 0);
-        public EnumModel<Shutters> Shutter { get; set; } = new EnumModel<Shutters>("shutter", 0, false);
+        public EnumModel<Meterings> Metering { get; set; } = new EnumModel<Meterings>("metering", (int)Meterings.Average);
+        public EnumModel<Exposures> Exposure { get; set; } = new EnumModel<Exposures>("exposure", (int)Exposures.Sport);
+        public EnumModel<Awbs> AWB { get; set; } = new EnumModel<Awbs>("awb", (int)Awbs.Auto);
+        public EnumModel<Shutters> Shutter { get; set; } = new EnumModel<Shutters>("shutter", (int)Shutters.Auto, false);
 
         public RangeModel PercentImageSize { get; set; } = new RangeModel("size", 0.5, 1, 0.75);
         public RangeModel Rotation { get; set; } = new RangeModel("rotation", -360, 360, 0);
