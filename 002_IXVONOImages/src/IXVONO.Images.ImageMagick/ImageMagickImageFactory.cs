@@ -22,12 +22,12 @@ namespace IXVONO.Images.ImageMagick
             if (depth == PixelFormat.Rgb24)
             {
                 image.SetBitDepth(24);
-                image.ReadPixels(data, new PixelReadSettings((uint)width, (uint)height, StorageType.Char, (PixelMapping)6));
+                image.ReadPixels(data, new PixelReadSettings((uint)width, (uint)height, StorageType.Char, PixelMapping.RGB));
             }
             else if (depth == PixelFormat.Rgb32)
             {
                 image.SetBitDepth(32);
-                image.ReadPixels(data, new PixelReadSettings((uint)width, (uint)height, StorageType.Char, (PixelMapping)7));
+                image.ReadPixels(data, new PixelReadSettings((uint)width, (uint)height, StorageType.Char, PixelMapping.RGBA));
             }
             else if (depth == PixelFormat.Bgr24)
             {
