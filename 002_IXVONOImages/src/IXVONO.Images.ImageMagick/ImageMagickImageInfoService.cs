@@ -23,15 +23,15 @@ namespace IXVONO.Images.ImageMagick
 
             try
             {
-                var magickCodec = new MagickImageInfo(filename);
+                var imageInfo = new MagickImageInfo(filename);
 
-                if (magickCodec != null)
+                if (imageInfo != null)
                 {
-                    model.Width = (int)magickCodec.Width;
-                    model.Height = (int)magickCodec.Height;
+                    model.Width = (int)imageInfo.Width;
+                    model.Height = (int)imageInfo.Height;
 
-                    if (magickCodec.ColorSpace == global::ImageMagick.ColorSpace.CMY ||
-                        magickCodec.ColorSpace == global::ImageMagick.ColorSpace.CMYK)
+                    if (imageInfo.ColorSpace == ColorSpace.CMY ||
+                        imageInfo.ColorSpace == ColorSpace.CMYK)
                     {
                         model.ColorSpace = ImageColorSpace.Cmy;
                     }
@@ -40,15 +40,15 @@ namespace IXVONO.Images.ImageMagick
                         model.ColorSpace = ImageColorSpace.Rgb;
                     }
 
-                    model.Orientation = (int)magickCodec.Orientation;
+                    model.Orientation = (int)imageInfo.Orientation;
 
                     if (model.Orientation >= 5 && model.Orientation <= 8)
                     {
-                        model.Width = (int)magickCodec.Height;
-                        model.Height = (int)magickCodec.Width;
+                        model.Width = (int)imageInfo.Height;
+                        model.Height = (int)imageInfo.Width;
                     }
 
-                    switch (magickCodec.Format)
+                    switch (imageInfo.Format)
                     {
                         case MagickFormat.Heic:
                         case MagickFormat.Heif:
