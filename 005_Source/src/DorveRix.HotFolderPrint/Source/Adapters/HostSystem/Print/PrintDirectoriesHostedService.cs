@@ -42,7 +42,7 @@ public sealed class PrintDirectoriesHostedService : BackgroundService
             var settings = await printerSettingsRepository.GetAllPrinterSettingsAsync();
             var printerSizes = printersRepository.GetAvailablePrintSizes();
 
-            var sizes = printerSizes.SelectMany(x => x.PrintSizes.Select(@as => @as.Size)).Distinct().ToList();
+            var sizes = printerSizes.SelectMany(x => x.PrintSizes.Select(printSize => printSize.Size)).Distinct().ToList();
 
             fileSystemRepository.UpdateDirectories(appSettings.HotFolderPrintDirectory, sizes);
 
@@ -54,12 +54,12 @@ public sealed class PrintDirectoriesHostedService : BackgroundService
                 //2) any printer settings with that serial number
                 if (serialNumbers.Count > 0)
                 {
-                    var deviceName = Path.Combine(appSettings.HotFolderPrintDirectory, size);
+                    var sizeDirectory = Path.Combine(appSettings.HotFolderPrintDirectory, size);
 
                     var startSubDirectories = settings.Where(x => serialNumbers.Contains(x.SerialNumber))
                     .Select(x => x.DisplayName).ToList();
 
-                    fileSystemRepository.UpdateDirectories(deviceName, startSubDirectories);
+                    fileSystemRepository.UpdateDirectories(sizeDirectory, startSubDirectories);
                 }
             }
         }
