@@ -28,7 +28,7 @@ public sealed class PrintFilesHostedService : BackgroundService
             var print = scope.ServiceProvider.GetRequiredService<IPrintRepository>();
 
             var colorSettingsRepository = scope.ServiceProvider.GetRequiredService<IColorSettingsRepository>();
-            ColorSettings printerSettings = await colorSettingsRepository.GetAsync();
+            ColorSettings colorSettings = await colorSettingsRepository.GetAsync();
 
             // Get current settings
             var applicationSettingsRepository = scope.ServiceProvider.GetRequiredService<IApplicationSettingsRepository>();
@@ -37,7 +37,7 @@ public sealed class PrintFilesHostedService : BackgroundService
             // Get all the files
             var filesToPrint = fileSystem.GetAllFiles(appSettings.HotFolderPrintDirectory, configFiles.GetImageFileTypes());
 
-            await print.Print(filesToPrint, printerSettings);
+            await print.Print(filesToPrint, colorSettings);
         }
     }
 
