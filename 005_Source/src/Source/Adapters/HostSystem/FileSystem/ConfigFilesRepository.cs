@@ -27,10 +27,10 @@ internal class ConfigFilesRepository : IConfigFilesRepository
 
         try
         {
-            var resFolder = _fileSystemRepository.GetLocalFilePath("Res", "FileTypes.json");
-            if (File.Exists(resFolder))
+            var fileTypesFile = _fileSystemRepository.GetLocalFilePath("Res", "FileTypes.json");
+            if (File.Exists(fileTypesFile))
             {
-                fileTypes = JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(resFolder));
+                fileTypes = JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(fileTypesFile));
             }
         }
         catch (Exception ex)
