@@ -7,12 +7,12 @@ public sealed class UpdatePartyPrintSettingsCommand : IRequest
     public Guid NodeId { get; }
     public string ActivationCode { get; }
     public bool NodeActivated { get; }
-    public Guid FulfillmentTypeId { get; }
-    public string FulfillmentStationTypeName { get; }
-    public Guid PartyId { get; }
+    public Guid EventId { get; }
+    public string EventName { get; }
+    public Guid LocationId { get; }
     public Guid TemplateId { get; }
-    public string StaticTemplatesSslDomainUri { get; }
-    public bool KioskStatus { get; }
+    public string WatermarkId { get; }
+    public bool AutoPrint { get; }
 
     public UpdatePartyPrintSettingsCommand(Guid nodeId, string activationCode, bool nodeActivated)
     {
@@ -22,17 +22,17 @@ public sealed class UpdatePartyPrintSettingsCommand : IRequest
     }
 
     public UpdatePartyPrintSettingsCommand(bool partyPrintEnable, string uploadFolder, Guid nodeId, string activationCode, bool nodeActivated,
-        Guid fulfillmentTypeId, string fulfillmentStationTypeName, Guid partyId, Guid templateId, string staticTemplatesSslDomainUri, bool kioskStatus)
+        Guid eventId, string eventName, Guid locationId, Guid templateId, string watermarkId, bool autoPrint)
         : this(nodeId, activationCode, nodeActivated)
     {
         PartyPrintEnable = partyPrintEnable;
         UploadFolder = uploadFolder;
-        FulfillmentTypeId = fulfillmentTypeId;
-        FulfillmentStationTypeName = fulfillmentStationTypeName;
-        PartyId = partyId;
+        EventId = eventId;
+        EventName = eventName;
+        LocationId = locationId;
         TemplateId = templateId;
-        StaticTemplatesSslDomainUri = staticTemplatesSslDomainUri;
-        KioskStatus = kioskStatus;
+        WatermarkId = watermarkId;
+        AutoPrint = autoPrint;
     }
 }
 
@@ -48,8 +48,7 @@ internal sealed class UpdatePartyPrintSettingsCommandHandler(IPartyPrintSettings
             return;
         }
 
-        // The repository holds the event, location, template, watermark and auto print in these places.
         await _settings.SetAsync(request.PartyPrintEnable.Value, request.UploadFolder, request.NodeId, request.ActivationCode, request.NodeActivated,
-            request.FulfillmentTypeId, request.FulfillmentStationTypeName, request.PartyId, request.TemplateId, request.StaticTemplatesSslDomainUri, request.KioskStatus);
+            request.EventId, request.EventName, request.LocationId, request.TemplateId, request.WatermarkId, request.AutoPrint);
     }
 }

@@ -35,12 +35,12 @@ namespace HotFolderPrint.Application.PartyPrint.Nodes.UseCases
                     node.NodeId,
                     node.ActivationCode ?? string.Empty,
                     node.Activated,
-                    fulfillmentTypeId: Guid.Empty,
-                    fulfillmentStationTypeName: string.Empty,
-                    partyId: Guid.Empty,
+                    eventId: Guid.Empty,
+                    eventName: string.Empty,
+                    locationId: Guid.Empty,
                     templateId: Guid.Empty,
-                    staticTemplatesSslDomainUri: string.Empty,
-                    kioskStatus: false));
+                    watermarkId: string.Empty,
+                    autoPrint: false));
             }
         }
     }
