@@ -107,7 +107,7 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.Photo
                 return null; // No template selected
             }
 
-            var packageColor = string.Empty;
+            var orientation = string.Empty;
             var availablePrintSizes = _printersRepository.GetAvailablePrintSizes();
             foreach (var printerPrintSize in availablePrintSizes)
             {
@@ -125,11 +125,11 @@ namespace HotFolderPrint.Application.PartyPrint.Fulfillments.UseCases.Photo
 
             var imageDataModel = _imageService.GetImageDimensions(photoModel.ImageFilename);
             if (imageDataModel.Orientation == ImageOrientation.Landscape)
-                packageColor = "LANDSCAPE";
+                orientation = "LANDSCAPE";
             else
-                packageColor = "PORTRAIT";
+                orientation = "PORTRAIT";
 
-            return await _templatesRepository.GetAsync(printerCapabilitiesModel.PrintSize, packageColor);
+            return await _templatesRepository.GetAsync(printerCapabilitiesModel.PrintSize, orientation);
         }
     }
 }
