@@ -49,7 +49,7 @@ internal class PrintDuplexCommandHandler : IRequestHandler<PrintDuplexCommand>
 
 		if (!allPrintSizes.Contains(request.PrintSize))
 		{
-			_logger.LogError("Cannot Find Print Size", []);
+			_logger.LogError("Cannot Find Print Size");
 			_uiNotifier.NotifyError("InvalidPrintSize", [request.PrintSize]);
 			return;
 		}
@@ -90,6 +90,6 @@ internal class PrintDuplexCommandHandler : IRequestHandler<PrintDuplexCommand>
 
 		_print.Print(printModel);
 
-		_uiNotifier.NotifySuccess("PrintJobSubmitted", []);
+		_uiNotifier.NotifySuccess("PrintJobSubmitted");
 	}
 }

@@ -42,7 +42,7 @@ internal class PrintSimplexCommandHandler : IRequestHandler<PrintSimplexCommand,
 
 		if (!allPrintSizes.Contains(request.PrintSize))
 		{
-			_logger.LogError("Cannot Find Print Size " + request.PrintSize, []);
+			_logger.LogError("Cannot Find Print Size " + request.PrintSize);
 			return false;
 		}
 

@@ -45,7 +45,7 @@ internal sealed class PrinterAddedSetPrinterSettingsHandler : INotificationHandl
 			}
 			catch (InvalidOperationException)
 			{
-				_logger.LogError("Could not load printer defaults", []);
+				_logger.LogError("Could not load printer defaults");
 				_uiNotifier.NotifyError("PrinterDefaultsError", [notification.Printer.PrinterType]);
 			}
 		}
@@ -66,7 +66,7 @@ internal sealed class PrinterAddedSetPrinterSettingsHandler : INotificationHandl
 					}
 					catch (InvalidOperationException)
 					{
-						_logger.LogError("Could not load printer defaults", []);
+						_logger.LogError("Could not load printer defaults");
 						_uiNotifier.NotifyError("PrinterDefaultsError", [notification.Printer.PrinterType]);
 					}
 				}

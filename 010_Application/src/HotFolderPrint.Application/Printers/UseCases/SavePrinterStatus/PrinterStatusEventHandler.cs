@@ -47,7 +47,7 @@ internal class PrinterStatusEventHandler : INotificationHandler<PrinterListChang
 		}
 		catch (Exception e)
 		{
-			_logger.LogError($"Save printer status exception {e}", []);
+			_logger.LogError($"Save printer status exception {e}");
 		}
 	}
 }

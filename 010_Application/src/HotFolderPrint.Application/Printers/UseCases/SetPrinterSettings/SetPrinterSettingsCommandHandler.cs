@@ -49,7 +49,7 @@ internal sealed class SetPrinterSettingsCommandHandler : IRequestHandler<SetPrin
 		catch (Exception e)
 		{
 			_notifier.NotifyError("PrinterSettingsFailed", [request.PrinterSettings.DisplayName]);
-			_logger.LogError("Error writing printer settings: " + e.Message, []);
+			_logger.LogError("Error writing printer settings: " + e.Message);
 		}
 	}
 }

@@ -36,7 +36,7 @@ internal sealed class UpdatePrintSizeMarginsCommandHandler : IRequestHandler<Upd
 		catch (Exception e)
 		{
 			_notifier.NotifyError("UpdatePrintSizeMarginsFailed", [request.PrintSizeMargins.PrintSize]);
-			_logger.LogError("Error writing print size margins: " + e.Message, []);
+			_logger.LogError("Error writing print size margins: " + e.Message);
 		}
 	}
 }
