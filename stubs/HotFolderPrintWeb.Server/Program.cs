@@ -1,6 +1,6 @@
 // Stand-in for the HotFolderPrint Web server (the maker's party-print service, which cannot be had): a small ASP.NET Core
 // server that keeps nodes, events, templates, posts, photos, fulfilments, metrics and watermarks in memory and serves
-// them to the V3_0 clients of 011_webversion30, plus the SignalR hub `hubs/messages` that pushes NodeActivated,
+// them to the V3_0 clients of HotFolderPrint.Web.Api, plus the SignalR hub `hubs/messages` that pushes NodeActivated,
 // NodeDeactivated, DeviceInformation, FulfillmentCreated, PrintQRCode, PostResultSet and PostCreated.
 // Start:  dotnet run --project stubs/HotFolderPrintWeb.Server -- --urls http://127.0.0.1:5090
 // The program reaches it through HotFolderPrintWeb:ServiceUri = http://127.0.0.1:5090/ (with the trailing slash).
