@@ -76,10 +76,10 @@ namespace LitePrint
         {
             if (_printSizeModels == null || _printSizeModels.Count == 0)
             {
-                string f = ResourceFileExt.GetResourceFilePath("./Res/PrintSizesUnix.json");
-                if (File.Exists(f))
+                string file = ResourceFileExt.GetResourceFilePath("./Res/PrintSizesUnix.json");
+                if (File.Exists(file))
                 {
-                    _printSizeModels = JsonConvert.DeserializeObject<Dictionary<PrinterTypes, Dictionary<PaperTypes, List<PrintSizeModel>>>>(File.ReadAllText(f));
+                    _printSizeModels = JsonConvert.DeserializeObject<Dictionary<PrinterTypes, Dictionary<PaperTypes, List<PrintSizeModel>>>>(File.ReadAllText(file));
                 }
             }
         }
@@ -88,10 +88,10 @@ namespace LitePrint
         {
             if (_preferPrintSizes == null || _preferPrintSizes.Count == 0)
             {
-                string f = ResourceFileExt.GetResourceFilePath("./Res/PreferPrintSizes.json");
-                if (File.Exists(f))
+                string file = ResourceFileExt.GetResourceFilePath("./Res/PreferPrintSizes.json");
+                if (File.Exists(file))
                 {
-                    _preferPrintSizes = JsonConvert.DeserializeObject<Dictionary<PaperTypes, List<string>>>(File.ReadAllText(f));
+                    _preferPrintSizes = JsonConvert.DeserializeObject<Dictionary<PaperTypes, List<string>>>(File.ReadAllText(file));
                 }
             }
         }
@@ -146,8 +146,8 @@ namespace LitePrint
                     {
                         if (!string.IsNullOrEmpty(printerInfo.FirmwareVersion))
                         {
-                            string s = printerInfo.FirmwareVersion.Substring(7, 5);
-                            int majorVersion = s.GetMajorVersion();
+                            string version = printerInfo.FirmwareVersion.Substring(7, 5);
+                            int majorVersion = version.GetMajorVersion();
                             if (majorVersion >= 2)
                             {
                                 printerInfo.PrinterType = "RX1HS";
@@ -206,7 +206,7 @@ namespace LitePrint
 
         public string GetSerialNumber(int device)
         {
-            string sValue = "";
+            string serialNumber = "";
             lock (_lockObject)
             {
                 int bufferSize = 256;
@@ -216,13 +216,13 @@ namespace LitePrint
 
                 if (_processor.NativeGetSerialNo(device, byteArrayPointer, bufferSize))
                 {
-                    sValue = Marshal.PtrToStringAnsi(byteArrayPointer);
+                    serialNumber = Marshal.PtrToStringAnsi(byteArrayPointer);
                 }
 
                 byteHandle.Free();
                 ArrayPool<byte>.Shared.Return(byteArray);
 
-                return sValue;
+                return serialNumber;
             }
         }
 
@@ -251,7 +251,7 @@ namespace LitePrint
 
         public string GetMediaLotNo(int device)
         {
-            string sValue = "";
+            string mediaLotNo = "";
             lock (_lockObject)
             {
                 int bufferSize = 256;
@@ -261,13 +261,13 @@ namespace LitePrint
 
                 if (_processor.NativeGetMediaLotNo(device, byteArrayPointer, bufferSize))
                 {
-                    sValue = Marshal.PtrToStringAnsi(byteArrayPointer);
+                    mediaLotNo = Marshal.PtrToStringAnsi(byteArrayPointer);
                 }
 
                 byteHandle.Free();
                 ArrayPool<byte>.Shared.Return(byteArray);
 
-                return sValue;
+                return mediaLotNo;
             }
         }
 
@@ -302,16 +302,15 @@ namespace LitePrint
                         if (_printSizeModels.ContainsKey(printerType) &&
                             _printSizeModels[printerType].ContainsKey(devicePaperTypes[device][printerType]))
                         {
-                            int deviceId = device;
                             foreach (PrintSizeModel printSizeModel in
                                      _printSizeModels[printerType][devicePaperTypes[device][printerType]])
                             {
-                                if (!printSizes.ContainsKey(deviceId))
+                                if (!printSizes.ContainsKey(device))
                                 {
-                                    printSizes.Add(deviceId, new DevicePrintSizeModel
+                                    printSizes.Add(device, new DevicePrintSizeModel
                                     {
                                         PrinterTypes = printerType,
-                                        SerialNumber = GetSerialNumber(deviceId),
+                                        SerialNumber = GetSerialNumber(device),
                                         PrintSizeModels = new List<PrintSizeModel>()
                                     });
                                 }
@@ -320,10 +319,10 @@ namespace LitePrint
                                     availablePrintSizes[devicePaperTypes[device][printerType]].Contains(
                                         printSizeModel.PrintSize))
                                 {
-                                    if (!(printSizes[deviceId].PrintSizeModels.Any(
+                                    if (!(printSizes[device].PrintSizeModels.Any(
                                             x => x.PrintSize == printSizeModel.PrintSize)))
                                     {
-                                        printSizes[deviceId].PrintSizeModels.Add(printSizeModel);
+                                        printSizes[device].PrintSizeModels.Add(printSizeModel);
                                     }
                                 }
                                 else
@@ -339,10 +338,10 @@ namespace LitePrint
                                     }
 
                                     if (!isPrintSizeContainedInTypes &&
-                                        !(printSizes[deviceId].PrintSizeModels.Any(x =>
+                                        !(printSizes[device].PrintSizeModels.Any(x =>
                                             x.PrintSize == printSizeModel.PrintSize)))
                                     {
-                                        printSizes[deviceId].PrintSizeModels.Add(printSizeModel);
+                                        printSizes[device].PrintSizeModels.Add(printSizeModel);
                                     }
                                 }
                             }
@@ -362,8 +361,8 @@ namespace LitePrint
             {
                 foreach (PaperTypes paperType in _printSizeModels[printerType].Keys)
                 {
-                    List<PrintSizeModel> temp = _printSizeModels[printerType][paperType].Where(x => !x.PrintSize.Contains("_")).ToList();
-                    printSizeModels.AddRange(temp.Cast<PrintSizeModel>().Where(printSizeModel => !printSizeModels.Any(x => x.PrintSize == printSizeModel.PrintSize)));
+                    List<PrintSizeModel> printSizes = _printSizeModels[printerType][paperType].Where(x => !x.PrintSize.Contains("_")).ToList();
+                    printSizeModels.AddRange(printSizes.Where(printSizeModel => !printSizeModels.Any(x => x.PrintSize == printSizeModel.PrintSize)));
                 }
             }
 
@@ -773,7 +772,7 @@ namespace LitePrint
                 // multi copies of first one must be sent
                 imageCount = GetSimplexMedia(copies, printSizeModel, out mediaFront);
 
-                int temp1 = copies % imageCount;
+                int copiesMod = copies % imageCount;
                 copies /= imageCount;
 
                 if (copies > 0 && WaitForFreeBuffer(device, 1))
@@ -788,9 +787,9 @@ namespace LitePrint
                         mediaFront, copies, size);
                 }
 
-                if (temp1 > 1 && WaitForFreeBuffer(device, 1))
+                if (copiesMod > 1 && WaitForFreeBuffer(device, 1))
                 {
-                    imageCount = GetSimplexMedia(temp1, printSizeModel, out mediaFront);
+                    imageCount = GetSimplexMedia(copiesMod, printSizeModel, out mediaFront);
 
                     List<byte[]> partialMatteData =
                         GetMultiCutSingleImage(printJobModel, image, printSizeModel.PrintPanelFront, imageCount,
@@ -801,9 +800,9 @@ namespace LitePrint
                     SendSimplex(device, printJobModel, printSizeModel, printerTypes, imageFrontData, partialMatteData,
                         mediaFront, 1, size);
                 }
-                else if (temp1 > 0 && WaitForFreeBuffer(device, 1))
+                else if (copiesMod > 0 && WaitForFreeBuffer(device, 1))
                 {
-                    imageCount = GetSimplexMedia(temp1, printSizeModel, out mediaFront);
+                    imageCount = GetSimplexMedia(copiesMod, printSizeModel, out mediaFront);
 
                     // single copies of first one must be sent
                     List<byte[]> partialMatteData = GetPrintImages(printJobModel, imageList,
@@ -1222,10 +1221,9 @@ namespace LitePrint
         {
             lock (_lockObject)
             {
-                int returnValue = _processor.NativeGetMediaCounter(device);
-                int value = printerTypes is PrinterTypes.DS40 or PrinterTypes.DS80 or PrinterTypes.RX ? 49 : 0;
-                int prev = value;
-                int diff = returnValue - prev;
+                int mediaCounter = _processor.NativeGetMediaCounter(device);
+                int offset = printerTypes is PrinterTypes.DS40 or PrinterTypes.DS80 or PrinterTypes.RX ? 49 : 0;
+                int diff = mediaCounter - offset;
                 if (diff < 0) diff = 0;
                 return diff;
             }
@@ -1262,9 +1260,9 @@ namespace LitePrint
 
             if (!string.IsNullOrEmpty(printSizeModel.FullCutter))
             {
-                var byteArray = Marshal.StringToHGlobalAuto(printSizeModel.FullCutter);
-                _processor.NativeSetFullCutterSetUp(device, byteArray, 16);
-                Marshal.FreeHGlobal(byteArray);
+                var fullCutterPointer = Marshal.StringToHGlobalAuto(printSizeModel.FullCutter);
+                _processor.NativeSetFullCutterSetUp(device, fullCutterPointer, 16);
+                Marshal.FreeHGlobal(fullCutterPointer);
             }
 
             if (printSizeModel.CreasePosition != null)
@@ -1284,7 +1282,7 @@ namespace LitePrint
         {
             while (GetFreeBufferCount(device) < count)
             {
-                Thread.Sleep(STATUS_HEAD_COOLING_DOWN);
+                Thread.Sleep(500);
                 PrinterStatus status = GetPrinterStatusDirect(device);
                 if (status != PrinterStatus.STATUS_OK && status != PrinterStatus.STATUS_PRINTING)
                 {
@@ -1335,11 +1333,11 @@ namespace LitePrint
 
                 if (_processor.NativeGetFreeBuffer(device, byteArrayPointer, bufferSize))
                 {
-                    string s = Marshal.PtrToStringAnsi(byteArrayPointer);
-                    if (!string.IsNullOrEmpty(s))
+                    string freeBuffer = Marshal.PtrToStringAnsi(byteArrayPointer);
+                    if (!string.IsNullOrEmpty(freeBuffer))
                     {
-                        s = s.Substring(3);
-                        if (!int.TryParse(s, out count))
+                        freeBuffer = freeBuffer.Substring(3);
+                        if (!int.TryParse(freeBuffer, out count))
                             count = 0;
                     }
                 }
@@ -1363,10 +1361,10 @@ namespace LitePrint
 
                 if (_processor.NativeGetMediaCounterH(device, byteArrayPointer, bufferSize))
                 {
-                    string s = Marshal.PtrToStringAnsi(byteArrayPointer);
-                    s = s.Remove(0, 4);
+                    string mediaCounterH = Marshal.PtrToStringAnsi(byteArrayPointer);
+                    mediaCounterH = mediaCounterH.Remove(0, 4);
 
-                    if (int.TryParse(s, out var count))
+                    if (int.TryParse(mediaCounterH, out var count))
                     {
                         returnValue = count % 2 != 0;
                     }
@@ -1383,8 +1381,8 @@ namespace LitePrint
         {
             lock (_lockObject)
             {
-                int returnValue = _processor.NativeGetMedia(device);
-                switch (returnValue)
+                int paperCode = _processor.NativeGetMedia(device);
+                switch (paperCode)
                 {
                     case 110:
                         return PaperTypes.CSP_Lx2;
@@ -1576,9 +1574,9 @@ namespace LitePrint
         {
             Copy(data, new byte[] { 0x42, 0x4d }, 0);
             Copy(data, BitConverter.GetBytes(width * height + _bitmapHeaderSize), 2);
-            Copy(data, BitConverter.GetBytes((int)_bitmapHeaderSize), 10);
+            Copy(data, BitConverter.GetBytes(_bitmapHeaderSize), 10);
             int baseIndex = 14;
-            Copy(data, BitConverter.GetBytes((int)(40)), baseIndex);
+            Copy(data, BitConverter.GetBytes(40), baseIndex);
             Copy(data, BitConverter.GetBytes(width), baseIndex + 4);
             Copy(data, BitConverter.GetBytes(height), baseIndex + 8);
             Copy(data, new byte[] { 0x01, 0x00 }, baseIndex + 12);
@@ -1606,16 +1604,16 @@ namespace LitePrint
                 return data;
             }
 
-            FileInfo profile1 = ResourceFileExt.GetResourceFileInfo("./Res/ICM/input.icm");
-            FileInfo profile2 = ResourceFileExt.GetResourceFileInfo(icmFile);
-            if ((profile1 == null || !profile1.Exists) || profile2 == null || !profile2.Exists)
+            FileInfo inputProfile = ResourceFileExt.GetResourceFileInfo("./Res/ICM/input.icm");
+            FileInfo outputProfile = ResourceFileExt.GetResourceFileInfo(icmFile);
+            if ((inputProfile == null || !inputProfile.Exists) || outputProfile == null || !outputProfile.Exists)
             {
                 _logger.LogError("Unable to apply icm because the icm files don't exist.");
                 return data;
             }
 
-            var src = Marshal.StringToHGlobalAuto(profile1.FullName);
-            var dst = Marshal.StringToHGlobalAuto(profile2.FullName);
+            var src = Marshal.StringToHGlobalAuto(inputProfile.FullName);
+            var dst = Marshal.StringToHGlobalAuto(outputProfile.FullName);
 
             int length = data.Length;
             byte[] outputData = ArrayPool<byte>.Shared.Rent(length);
@@ -1631,7 +1629,7 @@ namespace LitePrint
             Marshal.Copy(handles[1].AddrOfPinnedObject(), data, 0, length);
             Marshal.FreeHGlobal(src);
             Marshal.FreeHGlobal(dst);
-            FreeHandles(handles.ToList());
+            FreeHandles(handles);
             ArrayPool<byte>.Shared.Return(outputData);
 
             return data;
@@ -1705,10 +1703,10 @@ namespace LitePrint
                 }
 
                 GetSensorInfo(device, out double temp, out double humidity);
-                var resetFlag = _processor.NativePP_Reset();
-                if (resetFlag != 0)
+                var result = _processor.NativePP_Reset();
+                if (result != 0)
                 {
-                    _logger.LogError($"PP_Reset failed {resetFlag}");
+                    _logger.LogError($"PP_Reset failed {result}");
                     printJobModel.Status = ImageStatus.Failed;
                     FreeHandles(imageHandles.ToList());
                     ReturnShare(byteArrays.ToList());
@@ -1717,22 +1715,22 @@ namespace LitePrint
 
                 imageHandles[last] = GCHandle.Alloc(byteArrays[last], GCHandleType.Pinned);
 
-                int value = (int)structDivideParam.dstWidth * (int)structDivideParam.dstHeight * 4;
+                int partSize = (int)structDivideParam.dstWidth * (int)structDivideParam.dstHeight * 4;
                 for (int i = 0; i < (int)structDivideParam.numOfDiv && i < imageHandles.Length; i++)
                 {
-                    byteArrays[i] = ArrayPool<byte>.Shared.Rent(value);
+                    byteArrays[i] = ArrayPool<byte>.Shared.Rent(partSize);
                     imageHandles[i] = GCHandle.Alloc(byteArrays[i], GCHandleType.Pinned);
                 }
 
-                resetFlag = _processor.NativePP_Divide(
+                result = _processor.NativePP_Divide(
                     imageHandles[0].AddrOfPinnedObject(),
                     imageHandles[1].AddrOfPinnedObject(),
                     imageHandles[2].IsAllocated ? imageHandles[2].AddrOfPinnedObject() : IntPtr.Zero,
                     imageHandles[last].AddrOfPinnedObject(),
                     ref structDivideParam);
-                if (resetFlag != 0)
+                if (result != 0)
                 {
-                    _logger.LogError($"PP_Divide failed {resetFlag}");
+                    _logger.LogError($"PP_Divide failed {result}");
                     printJobModel.Status = ImageStatus.Failed;
                     FreeHandles(imageHandles.ToList());
                     ReturnShare(byteArrays.ToList());
@@ -1743,11 +1741,11 @@ namespace LitePrint
                     GetWcharString(
                         "./Res/ICM/Panoramic/Windows/CorrectTableData.csv");
 
-                resetFlag = _processor.NativePP_SetCorrectionParam(
+                result = _processor.NativePP_SetCorrectionParam(
                     temp,
                     humidity,
                     iccsHandles[0].AddrOfPinnedObject());
-                if (resetFlag != 0)
+                if (result != 0)
                 {
                     printJobModel.Status = ImageStatus.Failed;
                     FreeHandles(iccsHandles.ToList());
@@ -1784,7 +1782,7 @@ namespace LitePrint
 
                 if (structDivideParam.numOfDiv == 3)
                 {
-                    resetFlag = _processor.NativePP_ProcessLhs(
+                    result = _processor.NativePP_ProcessLhs(
                         imageHandles[2].AddrOfPinnedObject(),
                         iccsHandles[1].AddrOfPinnedObject(),
                         iccsHandles[2].AddrOfPinnedObject(),
@@ -1792,9 +1790,9 @@ namespace LitePrint
                         structDivideParam.dstWidth,
                         structDivideParam.dstHeight
                     );
-                    if (resetFlag != 0)
+                    if (result != 0)
                     {
-                        _logger.LogError($"PP_ProcessLhs failed {resetFlag}");
+                        _logger.LogError($"PP_ProcessLhs failed {result}");
                         printJobModel.Status = ImageStatus.Failed;
                         FreeHandles(iccsHandles.ToList());
                         FreeHandles(imageHandles.ToList());
@@ -1802,7 +1800,7 @@ namespace LitePrint
                         return false;
                     }
 
-                    resetFlag = _processor.NativePP_ProcessRhs(
+                    result = _processor.NativePP_ProcessRhs(
                         imageHandles[0].AddrOfPinnedObject(),
                         iccsHandles[1].AddrOfPinnedObject(),
                         iccsHandles[2].AddrOfPinnedObject(),
@@ -1810,9 +1808,9 @@ namespace LitePrint
                         structDivideParam.dstWidth,
                         structDivideParam.dstHeight
                     );
-                    if (resetFlag != 0)
+                    if (result != 0)
                     {
-                        _logger.LogError($"NativePP_ProcessRhs failed {resetFlag}");
+                        _logger.LogError($"NativePP_ProcessRhs failed {result}");
                         printJobModel.Status = ImageStatus.Failed;
                         FreeHandles(iccsHandles.ToList());
                         FreeHandles(imageHandles.ToList());
@@ -1820,7 +1818,7 @@ namespace LitePrint
                         return false;
                     }
 
-                    resetFlag = _processor.NativePP_ProcessBoth(
+                    result = _processor.NativePP_ProcessBoth(
                         imageHandles[1].AddrOfPinnedObject(),
                         iccsHandles[1].AddrOfPinnedObject(),
                         iccsHandles[2].AddrOfPinnedObject(),
@@ -1828,9 +1826,9 @@ namespace LitePrint
                         structDivideParam.dstWidth,
                         structDivideParam.dstHeight
                     );
-                    if (resetFlag != 0)
+                    if (result != 0)
                     {
-                        _logger.LogError($"PP_ProcessBoth failed {resetFlag}");
+                        _logger.LogError($"PP_ProcessBoth failed {result}");
                         printJobModel.Status = ImageStatus.Failed;
                         FreeHandles(iccsHandles.ToList());
                         FreeHandles(imageHandles.ToList());
@@ -1840,7 +1838,7 @@ namespace LitePrint
                 }
                 else
                 {
-                    resetFlag = _processor.NativePP_ProcessLhs(
+                    result = _processor.NativePP_ProcessLhs(
                         imageHandles[1].AddrOfPinnedObject(),
                         iccsHandles[1].AddrOfPinnedObject(),
                         iccsHandles[2].AddrOfPinnedObject(),
@@ -1848,9 +1846,9 @@ namespace LitePrint
                         structDivideParam.dstWidth,
                         structDivideParam.dstHeight
                     );
-                    if (resetFlag != 0)
+                    if (result != 0)
                     {
-                        _logger.LogError($"PP_ProcessLhs failed {resetFlag}");
+                        _logger.LogError($"PP_ProcessLhs failed {result}");
                         printJobModel.Status = ImageStatus.Failed;
                         FreeHandles(iccsHandles.ToList());
                         FreeHandles(imageHandles.ToList());
@@ -1858,7 +1856,7 @@ namespace LitePrint
                         return false;
                     }
 
-                    resetFlag = _processor.NativePP_ProcessRhs(
+                    result = _processor.NativePP_ProcessRhs(
                         imageHandles[0].AddrOfPinnedObject(),
                         iccsHandles[1].AddrOfPinnedObject(),
                         iccsHandles[2].AddrOfPinnedObject(),
@@ -1866,9 +1864,9 @@ namespace LitePrint
                         structDivideParam.dstWidth,
                         structDivideParam.dstHeight
                     );
-                    if (resetFlag != 0)
+                    if (result != 0)
                     {
-                        _logger.LogError($"NativePP_ProcessRhs failed {resetFlag}");
+                        _logger.LogError($"NativePP_ProcessRhs failed {result}");
                         printJobModel.Status = ImageStatus.Failed;
                         FreeHandles(iccsHandles.ToList());
                         FreeHandles(imageHandles.ToList());
@@ -1879,10 +1877,10 @@ namespace LitePrint
 
 
                 int bufferSize = 0;
-                var byteArray = ArrayPool<byte>.Shared.Rent(value);
+                var byteArray = ArrayPool<byte>.Shared.Rent(partSize);
                 for (int i = 0; i < (int)structDivideParam.numOfDiv && i < imageHandles.Length; i++)
                 {
-                    Marshal.Copy(imageHandles[i].AddrOfPinnedObject(), byteArray, 0, value);
+                    Marshal.Copy(imageHandles[i].AddrOfPinnedObject(), byteArray, 0, partSize);
                     using (var outputImage = _imageFactory.Create(byteArray, (int)structDivideParam.dstWidth,
                                (int)structDivideParam.dstHeight, PixelFormat.Bgra))
                     {
@@ -1912,19 +1910,19 @@ namespace LitePrint
                         throw new InvalidOperationException("Printer error while waiting to print the panorama");
                     }
 
-                    resetFlag = _processor.NativeGetMediaCounter(device);
-                    if (i > 0) resetFlag--;
-                    if (resetFlag < (int)structDivideParam.numOfDiv)
+                    result = _processor.NativeGetMediaCounter(device);
+                    if (i > 0) result--;
+                    if (result < (int)structDivideParam.numOfDiv)
                     {
-                        _logger.LogError($"Don't have enough media to print panorama {resetFlag}");
+                        _logger.LogError($"Don't have enough media to print panorama {result}");
                         printJobModel.Status = ImageStatus.Failed;
                         FreeHandles(iccsHandles.ToList());
                         FreeHandles(imageHandles.ToList());
                         ReturnShare(byteArrays.ToList());
 
-                        foreach (List<byte[]> value1 in panoramaParts.Values)
+                        foreach (List<byte[]> parts in panoramaParts.Values)
                         {
-                            ReturnShare(value1);
+                            ReturnShare(parts);
                         }
 
                         return false;
@@ -1958,9 +1956,9 @@ namespace LitePrint
             FreeHandles(imageHandles.ToList());
             ReturnShare(byteArrays.ToList());
 
-            foreach (var value1 in panoramaParts.Values)
+            foreach (var parts in panoramaParts.Values)
             {
-                ReturnShare(value1);
+                ReturnShare(parts);
             }
 
             return success;
@@ -2001,7 +1999,7 @@ namespace LitePrint
         private List<GCHandle> GetImageHandles(List<byte[]> data)
         {
             List<GCHandle> handles = new List<GCHandle>();
-            handles.AddRange(data.Cast<byte[]>().Select(image => GCHandle.Alloc(image, GCHandleType.Pinned)));
+            handles.AddRange(data.Select(image => GCHandle.Alloc(image, GCHandleType.Pinned)));
             return handles;
         }
 
