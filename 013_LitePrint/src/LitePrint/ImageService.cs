@@ -57,10 +57,10 @@ namespace LitePrint
    
       byte[] imageData = ArrayPool<byte>.Shared.Rent(stride * image.Height);
    
-      int c = bitmapData.Length;
+      int bitmapLength = bitmapData.Length;
       for (int i = 1; i <= image.Height; i++)
       {
-        int sourceOffset = c - (i * stride);
+        int sourceOffset = bitmapLength - (i * stride);
         int imageOffset = (i - 1) * stride;
 
           //copy block of data
@@ -91,8 +91,7 @@ namespace LitePrint
 
       try
       {
-        byte[] bitmapData = image.GetImageData(pixelFormat);
-        return bitmapData;
+        return image.GetImageData(pixelFormat);
       }
       catch (Exception ex)
       {
@@ -273,8 +272,7 @@ namespace LitePrint
           return null;
         }
 
-        var resizedImage = image.Clone().Resize(size);
-        return resizedImage;
+        return image.Clone().Resize(size);
       }
       catch (Exception ex)
       {

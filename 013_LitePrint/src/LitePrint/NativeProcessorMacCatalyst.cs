@@ -58,15 +58,15 @@ namespace LitePrint {
         public bool NativeGetFreeBuffer(int device, IntPtr buffer, int buffer_size) => GetFreeBuffer(device, buffer, buffer_size);
         public bool NativeGetMediaCounterH(int device, IntPtr buffer, int buffer_size) => GetMediaCounterH(device, buffer, buffer_size);
 
-        public int NativeGetDeviceList() { var x = GetDeviceList(); return x; }
+        public int NativeGetDeviceList() => GetDeviceList();
         public int NativeGetPrinterType(int device) => GetPrinterType(device);
         public bool NativeIsDeviceConnected(int device) => IsDeviceConnected(device);
         public bool NativeApplyIcmProfiles(IntPtr inputIcm, IntPtr outputIcm, IntPtr inputBuffer, IntPtr outputBuffer, int scanline, int width, int height) => ApplyIcmProfiles(inputIcm, outputIcm, inputBuffer, outputBuffer, scanline, width, height);
         public bool NativeSetFullCutterSetUp(int device, IntPtr buffer, int buffer_size) => SetFullCutterSetUp(device, buffer, buffer_size);
         public bool NativeSetCreaseLine(int device, int numOfCreaseLine, int numOfPerPos, int pitchOfPerPos, ushort[] posOfCreaseLine)
         {
-            int[] posOfCreaseLine2 = posOfCreaseLine.Select(x => (int)x).ToArray();
-            return SetCreaseLine(device, numOfCreaseLine, numOfPerPos, pitchOfPerPos, posOfCreaseLine2);
+            int[] intPosOfCreaseLine = posOfCreaseLine.Select(x => (int)x).ToArray();
+            return SetCreaseLine(device, numOfCreaseLine, numOfPerPos, pitchOfPerPos, intPosOfCreaseLine);
         }
         public bool NativeSetSlitterCtrl(int device, int pos) => SetSlitterCtrl(device, pos);
         public bool NativeGetSensorInfo(int device, IntPtr buffer, int buffer_size) => GetSensorInfo(device, buffer, buffer_size); 
