@@ -51,7 +51,7 @@ public class PhotostripService : IPhotostripService
 
             if ((printSize.ImageWidth > printSize.ImageHeight && imageWidth < imageHeight) ||
                 (printSize.ImageWidth < printSize.ImageHeight && imageWidth > imageHeight) ||
-                printSize.Size == "s4x2_3")
+                printSize.Size == LitePrintSize.s4x2_3.ToString())
             {
                 printWidth = printSize.ImageHeight;
                 printHeight = printSize.ImageWidth;

@@ -13,7 +13,7 @@ namespace HotFolderPrint.Adapters.LitePrint.Printers;
 
 class PrintersRepository : IPrintersRepository
 {
-    private const int PrinterNotFoundStatusCode = 16;
+    private const int PrinterNotFoundStatusCode = (int)PrinterStatus.STATUS_OFFLINE;
 
     private readonly ILitePrintService _litePrint;
     private readonly IListCache<Printer> _cache;
