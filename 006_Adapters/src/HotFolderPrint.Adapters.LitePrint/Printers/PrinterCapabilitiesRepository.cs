@@ -23,9 +23,7 @@ internal class PrinterCapabilitiesRepository : IPrinterCapabilitiesRepository
     {
         var capabilities = _cache.Get();
 
-        var primary = capabilities.FirstOrDefault(x => x.Connected);
-
-        return primary;
+        return capabilities.FirstOrDefault(x => x.Connected);
     }
 
     private void HotFolderPrintWeb_DeviceInformation(object? sender, DeviceInformationMessage e)

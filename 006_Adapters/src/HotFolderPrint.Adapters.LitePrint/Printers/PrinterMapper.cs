@@ -38,7 +38,7 @@ internal static class PrinterMapper
 
     public static PrinterSettingsModel Map(PrinterSettings settings, List<string> sizes)
     {
-        var settingsModel = new PrinterSettingsModel
+        return new PrinterSettingsModel
         {
             Overcoat = Enum.Parse<Overcoat>(settings.Overcoat),
             IcmFile = Path.GetFileName(settings.IcmFile),
@@ -51,8 +51,6 @@ internal static class PrinterMapper
             HighDensity = settings.HighDensity,
             HighQuality = settings.HighQuality
         };
-
-        return settingsModel;
     }
 
     public static Dictionary<string, PartialMatteModel> Map(List<Application.PartialMattes.PartialMatteGroup> partialMatteGroups)

@@ -107,31 +107,27 @@ internal sealed class PrintersConfigurationRepository : IPrintersConfigurationRe
 
     public List<string> GetPrinterOvercoatOptions(string printerType)
     {
-        var models = _overcoatModels.Value.FirstOrDefault(x => x.Name == printerType);
+        var overcoatModel = _overcoatModels.Value.FirstOrDefault(x => x.Name == printerType);
 
-        if (models == null)
+        if (overcoatModel == null)
         {
             throw new InvalidOperationException("Defaults could not be loaded.");
         }
 
-        var overcoatList = models.OvercoatList
+        return overcoatModel.OvercoatList
             .Select(x => Enum.GetName(typeof(Overcoat), x.Value) ?? "Undefined").ToList();
-
-        return overcoatList;
     }
 
     public List<string> GetPrinterPartialMatteOptions(string printerType)
     {
-        var models = _partialMatteConfigurations.Value.FirstOrDefault(x => x.Name == printerType);
+        var partialMatteModel = _partialMatteConfigurations.Value.FirstOrDefault(x => x.Name == printerType);
 
-        if (models == null)
+        if (partialMatteModel == null)
         {
             return new List<string>();
         }
 
-        var overcoatList = models.OvercoatList
+        return partialMatteModel.OvercoatList
             .Select(x => Enum.GetName(typeof(Overcoat), x.Value) ?? "Undefined").ToList();
-
-        return overcoatList;
     }
 }

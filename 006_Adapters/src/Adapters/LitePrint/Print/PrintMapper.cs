@@ -7,7 +7,7 @@ internal static class PrintMapper
 {
     public static PrintJobModel Map(PrintModel printModel)
     {
-        var printJobModel = new PrintJobModel
+        return new PrintJobModel
         {
             Id = printModel.Id,
             GuidId = printModel.ExternalId,
@@ -30,12 +30,11 @@ internal static class PrintMapper
             RotateFront = printModel.RotateFront,
             RotateBack = printModel.RotateBack
         };
-        return printJobModel;
     }
 
     public static PrintModel Map(PrintJobModel printJobModel)
     {
-        var model = new PrintModel(printJobModel.Id, printJobModel.PrintSize, printJobModel.ImageFilename)
+        return new PrintModel(printJobModel.Id, printJobModel.PrintSize, printJobModel.ImageFilename)
         {
             ExternalId = printJobModel.GuidId,
             FinishType = printJobModel.OvercoatFinishType.ToString(),
@@ -59,6 +58,5 @@ internal static class PrintMapper
             RotateFront = printJobModel.RotateFront,
             RotateBack = printJobModel.RotateBack
         };
-        return model;
     }
 }
