@@ -68,11 +68,11 @@ internal sealed class LitePrintPrintersEventHostedService : IHostedService
             //update printer settings when a printer is found, goes offline or comes back, or the paper type changed
             foreach (var printer in printers)
             {
-                var printerDirectory = printersList
+                var cachedPrinter = printersList
                                         .FirstOrDefault(x => x.SerialNumber == printer.SerialNumber);
 
-                if (printerDirectory == null || printer.PaperTypeValue != printerDirectory.PaperTypeValue
-                    || (printer.Status == nameof(PrinterStatus.STATUS_OFFLINE)) != (printerDirectory.Status == nameof(PrinterStatus.STATUS_OFFLINE)))
+                if (cachedPrinter == null || printer.PaperTypeValue != cachedPrinter.PaperTypeValue
+                    || (printer.Status == nameof(PrinterStatus.STATUS_OFFLINE)) != (cachedPrinter.Status == nameof(PrinterStatus.STATUS_OFFLINE)))
                 {
                     await mediator.Send(new UpdatePrinterSettingsCommand());
                     return;
