@@ -156,15 +156,15 @@ namespace LitePrint
 
         if (stride % 4 > 0)
         {
-          byte[] rawData2 = new byte[bitmapData.Width * bitmapData.Height * 3];
+          byte[] packedData = new byte[bitmapData.Width * bitmapData.Height * 3];
           for (int y = 0; y < bitmapData.Height; y++)
           {
             int srcidx = (y * bitmapData.Stride);
             int dstidx = (y * stride);
-            System.Buffer.BlockCopy(rawData, srcidx, rawData2, dstidx, stride);
+            System.Buffer.BlockCopy(rawData, srcidx, packedData, dstidx, stride);
           }
 
-          fileImg = imageFactory.Create(rawData2, bitmapData.Width, bitmapData.Height, IXVONO.Images.PixelFormat.Bgr);
+          fileImg = imageFactory.Create(packedData, bitmapData.Width, bitmapData.Height, IXVONO.Images.PixelFormat.Bgr);
         }
         else
         {

@@ -21,7 +21,7 @@ namespace LitePrint
         private readonly IImageFactory _imageFactory;
         private INativeProcessorWindows _processor;
         private readonly IPrintPanoramicWindows _printPanoramic;
-        private Overcoat _overcoatFinishType = new Overcoat();
+        private Overcoat _overcoatFinishType = Overcoat.Glossy;
         private int _mediaSize = 0;
 
         public PrintSystemWindows(IImageService imageService,
@@ -360,7 +360,7 @@ namespace LitePrint
                 foreach (var mediaType in _printSizeModels[printerType].Keys)
                 {
                     var printSizeModels = _printSizeModels[printerType][mediaType].Where(x => !x.PrintSize.Contains("_")).ToList();
-                    res.AddRange(printSizeModels.Cast<PrintSizeModel>().Where(printSizeModel =>
+                    res.AddRange(printSizeModels.Where(printSizeModel =>
                         !res.Any(x => x.PrintSize == printSizeModel.PrintSize)));
                 }
             }
