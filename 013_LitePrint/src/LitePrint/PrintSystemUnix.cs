@@ -1458,13 +1458,13 @@ namespace LitePrint
                 {
                     for (int i = 0; i < images.Count; i++)
                     {
-                        var printImage = GetPrintImageRect(printJobModel.ImageLayoutExact, printPanelModel, i + 1);
+                        var printImageRect = GetPrintImageRect(printJobModel.ImageLayoutExact, printPanelModel, i + 1);
                         if (adjustLayouts != null && adjustLayouts.Count > i)
                         {
-                            printImage.Y += adjustLayouts[i];
+                            printImageRect.Y += adjustLayouts[i];
                         }
 
-                        combinedImage.DrawImage(images[i], printImage.X, printImage.Y);
+                        combinedImage.DrawImage(images[i], printImageRect.X, printImageRect.Y);
                     }
                     
                     if (printJobModel.HighQuality)
@@ -1501,16 +1501,16 @@ namespace LitePrint
                 {
                     for (int i = 1; i <= mediaCount; i++)
                     {
-                        var printImage = GetPrintImageRect(printJobModel.ImageLayoutExact, printPanelModel, i);
+                        var printImageRect = GetPrintImageRect(printJobModel.ImageLayoutExact, printPanelModel, i);
                         if (adjustLayouts != null)
                         {
                             if (adjustLayouts.Count >= i)
                             {
-                                printImage.Y += adjustLayouts[i - 1];
+                                printImageRect.Y += adjustLayouts[i - 1];
                             }
                         }
 
-                        combinedImage.DrawImage(image, printImage.X, printImage.Y);
+                        combinedImage.DrawImage(image, printImageRect.X, printImageRect.Y);
                     }
                     
                     if (printJobModel.HighQuality)
