@@ -201,9 +201,9 @@ internal class PrintRepository : IPrintRepository
 
     public void TestPrint(PrintModel printModel, PrintSizeMargins printSizeMargins)
     {
-        var printModelJob = PrintMapper.Map(printModel);
-        printModelJob.ImageLayout = new global::LitePrint.Models.SizeModel { X = printSizeMargins.DisplayX, Y = printSizeMargins.DisplayY, Width = printSizeMargins.DisplayWidth, Height = printSizeMargins.DisplayHeight };
-        _litePrintService.Print(printModelJob);
+        var printJobModel = PrintMapper.Map(printModel);
+        printJobModel.ImageLayout = new global::LitePrint.Models.SizeModel { X = printSizeMargins.DisplayX, Y = printSizeMargins.DisplayY, Width = printSizeMargins.DisplayWidth, Height = printSizeMargins.DisplayHeight };
+        _litePrintService.Print(printJobModel);
         _cache.Add(printModel);
     }
 }
