@@ -1,8 +1,8 @@
 /*
  * Stand-in for LitePrint's native printer library (libLitePrintNative-X64.so / -X32.so / -Arm32.so,
  * the maker's bridge to DNP-style dye-sublimation printers on USB; entry points as declared in
- * 013_LitePrint NativeProcessorLinux*.cs). It simulates printers and writes each page it receives
- * to a folder. Built by 013_LitePrint/LitePrint.csproj: gcc -shared -fPIC -o libLitePrintNative-<arch>.so printer.c
+ * src/LitePrint NativeProcessorLinux*.cs). It simulates printers and writes each page it receives
+ * to a folder. Built by src/LitePrint/LitePrint.csproj: gcc -shared -fPIC -o libLitePrintNative-<arch>.so printer.c
  *
  * Settings (environment variables, read when the library is first used):
  *   LITEPRINT_PRINTERS    printers, separated by ';', each "type:media:remaining:status" (numbers):
